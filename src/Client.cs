@@ -1,5 +1,4 @@
 using UnityEngine;
-using protbuf_bushu;
 using System;
 using System.Net.Sockets;
 using System.Collections.Generic;

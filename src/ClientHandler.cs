@@ -4,7 +4,6 @@ using System.Net.Sockets;
 using System;
 using System.IO;
 using System.Collections.Generic;
-using protbuf_bushu;
 
 public class ClientHandler : MonoBehaviour
 {
@@ -63,13 +62,20 @@ public class ClientHandler : MonoBehaviour
         {
             obj = new GameObject("Server_Connection");
             intance = obj.AddComponent<ClientHandler>();
-            if (SceneManage.GetInstance().m_IP == OutLineType.Ceshi)
+            if (SceneManage.GetInstance().m_IP == SceneManage.IP.test)
             {
                 ip = "192.168.0.101";
             }
             else
             {
                 ip = "203.0.113.10";
+            }
+            // GAME_SERVER ("host:port") points the game at another server, such as a local stand-in.
+            string server = Environment.GetEnvironmentVariable("GAME_SERVER");
+            if (!string.IsNullOrEmpty(server))
+            {
+                ip = server.Split(':')[0];
+                port = int.Parse(server.Split(':')[1]);
             }
             intance.InitPoto();
             intance.OpenNet();

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using PublicXml;
-using ChapterManage;
+using static ChapterManage;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
@@ -486,7 +486,7 @@ public class ClientMapCenter : MonoBehaviour
 		foreach(monster m in c.DicMonster.Values)
 		{
 			//逐个拷贝
-			monster tonster = ChapterManage.ChapterManage.GetInstance().CloneMonster(m);
+			monster tonster = ChapterManage.GetInstance().CloneMonster(m);
 			MonsterTemp.Add(tonster.ID, tonster);
 		}
 		temp.DicMonster = MonsterTemp;
@@ -496,7 +496,7 @@ public class ClientMapCenter : MonoBehaviour
 		foreach(TriggerBase m in c.DicTriggerBase.Values)
 		{
 			//逐个拷贝
-			TriggerBase tonster = ChapterManage.ChapterManage.GetInstance().CloneTriggerBase(m);
+			TriggerBase tonster = ChapterManage.GetInstance().CloneTriggerBase(m);
 			TriggerTemp.Add(tonster.id, tonster);
 		}
 		temp.DicTriggerBase = TriggerTemp;
@@ -505,7 +505,7 @@ public class ClientMapCenter : MonoBehaviour
 		foreach(EControl m in c.DicEControl.Values)
 		{
 			//逐个拷贝
-			EControl tonster = ChapterManage.ChapterManage.GetInstance().CloneEControl(m);
+			EControl tonster = ChapterManage.GetInstance().CloneEControl(m);
 			EControlTemp.Add(tonster.ControlId, tonster);
 		}
 		temp.DicEControl = EControlTemp;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using ChapterManage;
+using static ChapterManage;
 using PublicXml;
 //数据中心，共享数据
 public class DataCenter : MonoBehaviour {

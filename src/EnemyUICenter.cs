@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ChapterManage;
+using static ChapterManage;
 
 /// <summary>
 /// Enemy panel of the map editor: lists enemies as thumbnails, adds new ones to the design area,

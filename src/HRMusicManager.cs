@@ -165,7 +165,7 @@ public class HRMusicManager : MonoBehaviour
     /// not under obj. Destroy removes the AudioSource component when the clip ends and leaves its
     /// GameObject.
     /// </summary>
-    public AudioSource BundSound2(GameObject obj, string name, bool bl)
+    public AudioSource BundSound2(GameObject obj, string name, bool bl = false)
     {
         AudioSource audio = obj.GetComponentInChildren<AudioSource>();
         if (audio == null)
@@ -187,7 +187,7 @@ public class HRMusicManager : MonoBehaviour
     /// Unlike BundSound2, the new source is a child of obj and is never destroyed here. It is
     /// returned without being played.
     /// </summary>
-    public AudioSource BundSound(GameObject obj, string name, bool bl)
+    public AudioSource BundSound(GameObject obj, string name, bool bl = false)
     {
  
        AudioSource audio = obj.GetComponentInChildren<AudioSource>();

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using PublicXml;
-using PublicTools;
-using PublicEnum;
 using LitJson;
 using System;
 using System.Text;

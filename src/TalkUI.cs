@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using PublicXml;
-using ToolKit;
 
 
 /// <summary>
@@ -368,7 +367,7 @@ public class TalkUI : MonoBehaviour
 	/// then the task lines, then, when active, two extra entries with RoleID -1 and -2. TaskClone
 	/// maps those two to the fixed prefab2 and prefab3 objects.
 	/// </summary>
-	public void OpenTalk(int TaskID,int RoleID,bool active)
+	public void OpenTalk(int TaskID,int RoleID,bool active = false)
 	{
 				SceneManage.GetInstance().OpenScene("UI1", this.gameObject.transform);
 				InitData();

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PublicMapObject;
 
 /// <summary>
 /// Editor item for a trap; like TrapEClone but shows its id on a child label and fits slot sprites

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using ChapterManage;
+using static ChapterManage;
 using PublicXml;
 
 public class UIBOSS:PublicPerson
@@ -137,10 +137,10 @@ public class UIBOSS:PublicPerson
         {
             id=monster.ID;
             CombatLay=1;
-            Monster.role = ChapterManage.ChapterManage.GetInstance().chapter.DicMonster[id].role;
-            Monster.durable=ChapterManage.ChapterManage.GetInstance().chapter.DicMonster[id].durable;
-            value=ChapterManage.ChapterManage.GetInstance().chapter.DicMonster[id].durable;
-            valueA=ChapterManage.ChapterManage.GetInstance().chapter.DicMonster[id].NowDefence;
+            Monster.role = ChapterManage.GetInstance().chapter.DicMonster[id].role;
+            Monster.durable=ChapterManage.GetInstance().chapter.DicMonster[id].durable;
+            value=ChapterManage.GetInstance().chapter.DicMonster[id].durable;
+            valueA=ChapterManage.GetInstance().chapter.DicMonster[id].NowDefence;
             sprite.spriteName = Monster.role.picture;
             if(Label0!=null)
             {
@@ -302,10 +302,10 @@ public class UIBOSS:PublicPerson
     /// </summary>
     private void UpdataRole()
     {
-	    if (ChapterManage.ChapterManage.GetInstance().chapter.DicMonster.ContainsKey(id))
+	    if (ChapterManage.GetInstance().chapter.DicMonster.ContainsKey(id))
 	    {
-            Monster = ChapterManage.ChapterManage.GetInstance().chapter.DicMonster[id];
-            Monster.role = ChapterManage.ChapterManage.GetInstance().chapter.DicMonster[id].role;
+            Monster = ChapterManage.GetInstance().chapter.DicMonster[id];
+            Monster.role = ChapterManage.GetInstance().chapter.DicMonster[id].role;
             // The live check counts each kill once for the multi-kill combo.
             if(live&&Monster.role.NowBlood==0)
             {
@@ -327,11 +327,11 @@ public class UIBOSS:PublicPerson
                     }
                 }
             }
-            Monster.durable = ChapterManage.ChapterManage.GetInstance().chapter.DicMonster[id].durable;
-            value=ChapterManage.ChapterManage.GetInstance().chapter.DicMonster[id].durable;
-            valueA=ChapterManage.ChapterManage.GetInstance().chapter.DicMonster[id].NowDefence;
+            Monster.durable = ChapterManage.GetInstance().chapter.DicMonster[id].durable;
+            value=ChapterManage.GetInstance().chapter.DicMonster[id].durable;
+            valueA=ChapterManage.GetInstance().chapter.DicMonster[id].NowDefence;
             int index=Monster.weaponID;
-            Monster.weaponID=ChapterManage.ChapterManage.GetInstance().chapter.DicMonster[id].weaponID;
+            Monster.weaponID=ChapterManage.GetInstance().chapter.DicMonster[id].weaponID;
             // The weapon effect is refreshed only when the weapon ID changed.
             if(index!=Monster.weaponID)
             {

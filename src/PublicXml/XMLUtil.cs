@@ -7,7 +7,6 @@ using System.IO;
 using System.Xml;
 using System;
 using System.Net.Sockets;
-using Client_Server;
 namespace PublicXml
 {
 	/// <summary>
