@@ -120,7 +120,13 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
-        public static void Register(string path, Object asset) { assets[path] = asset; }
+        /// <summary>Registers an asset; a GameObject becomes a prefab, out of the scene. Register it before adding scripts.</summary>
+        public static void Register(string path, Object asset)
+        {
+            assets[path] = asset;
+            if (asset is GameObject g) g.isAsset = true;
+        }
+        internal static void Clear() { assets.Clear(); }
         public static Object Load(string path)
         {
             assets.TryGetValue(path, out Object o);
@@ -133,7 +139,7 @@ namespace UnityEngine
             if (typeof(Component).IsAssignableFrom(type))
             {
                 GameObject holder = new GameObject(Path.GetFileName(path));
-                holder.SetActive(false);
+                holder.isAsset = true;
                 assets[path] = holder.AddComponent(type);
                 return assets[path];
             }

@@ -167,12 +167,14 @@ namespace UnityEngine
         public Transform transform { get { return (Transform)components[0]; } }
         public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return m_Active; } }
+        /// <summary>Set on an object registered as an asset (a prefab): its scripts don't run.</summary>
+        [NonSerialized] internal bool isAsset;
         public bool activeInHierarchy
         {
             get
             {
                 for (Transform t = transform; t != null; t = t.parent)
-                    if (!t.m_GameObject.m_Active) return false;
+                    if (!t.m_GameObject.m_Active || t.m_GameObject.isAsset) return false;
                 return true;
             }
         }
