@@ -74,7 +74,7 @@ public class PanelMapMenu : MonoBehaviour {
     private List<GameObject> CList = new List<GameObject>();
     private List<UserGameMapInfo> CMapList = new List<UserGameMapInfo>();
 
-    private bool down = false;   //点击状态
+    public bool down = false;   //点击状态
     
     //初始化界面资料
 	public void InitData() {

@@ -90,7 +90,7 @@ public static class ServerManage
 
         NotificationCenter.DefaultCenter().PostNotification(null, "loadEffect", 9);
         // Waits for the menu reply asked for at the start before the loading counts as done.
-        while (SceneManage.GetInstance().m_MapMenu.MenuList.Count==0)
+        while (SceneManage.GetInstance().m_MapMenu.down)
         {
             yield return 1;
         }

@@ -48,10 +48,22 @@ public class UILabel : UIWidget
 {
     public enum Effect { None, Shadow, Outline }
     public enum Overflow { ShrinkContent, ClampContent, ResizeHeight, ResizeFreely }
-    public string text = "";
+    [SerializeField] string mText = "";
     public int fontSize = 20;
     public UIFont bitmapFont;
-    public Overflow overflowMethod;
+    public Overflow overflowMethod = Overflow.ResizeFreely;
+    /// <summary>With ResizeFreely (the stand-in's default) the label's size follows its text.</summary>
+    public string text
+    {
+        get { return mText; }
+        set
+        {
+            mText = value ?? "";
+            if (overflowMethod != Overflow.ResizeFreely) return;
+            width = (int)printedSize.x;
+            height = (int)printedSize.y;
+        }
+    }
     public Effect effectStyle;
     public bool applyGradient;
     /// <summary>The text's size at half the font size a character and the font size a line.</summary>

@@ -1,0 +1,216 @@
+// The main scene as Unity would load it: the objects that SceneManage's start path looks up by
+// name or through an inspector field, and the panels' prefabs that it loads by name.
+using UnityEngine;
+
+public static class MainScene
+{
+    public static GameObject Build()
+    {
+        SceneKit.Prefab("Scene/PanelLogin", @"
+PanelLogin
+  Left: UIAnchor
+    Logo
+  Right: UIAnchor
+  Login
+    LoginAccountLabel: UILabel
+    LoginAccount: UIInput, UISprite
+    LoginPwdLabel: UILabel
+    LoginPwd: UIInput, UISprite
+    btnLogin: UISprite, BoxCollider
+    btnToRegist: UISprite, BoxCollider
+  Regist
+    RegistAccountLabel: UILabel
+    RegistAccount: UIInput, UISprite
+    RegistPwdLabel: UILabel
+    RegistPwd: UIInput, UISprite
+    RegistPwd2Label: UILabel
+    RegistPwd2: UIInput, UISprite
+    RegistEmailLabel: UILabel
+    RegistEmail: UIInput, UISprite
+    btnRegist: UISprite, BoxCollider
+  btnBack: UISprite, BoxCollider
+");
+        SceneKit.Prefab("Scene/PanelSet", @"
+PanelSet
+  Left: UIAnchor
+    Menu
+      btnMap
+      btnSetting
+      btnAment
+      btnDairy
+      btnUp
+      btnRank
+  Left1: UIAnchor
+    Gear
+      btnGear
+      btnNet
+  Left2: UIAnchor
+    Logo
+      Bg2: UISprite
+  Right: UIAnchor
+    btnReturn
+    btnReturn0
+  Right2: UIAnchor
+    Ammo
+      QuiverNum: UILabel
+      MagazineNum: UILabel
+  Top
+    IconSprite: UISprite, TweenPosition
+  Bag: TweenPosition
+    btnClose
+    Upgrade
+    btnPay1
+    btnPay2
+    btnPay3
+    btnPay4
+  Setting: TweenPosition
+    btnSound: UISprite
+    btnEffect: UISprite
+    btnSave
+    btnReset
+    btnType1: UISprite
+    btnType2: UISprite
+    btnType3: UISprite
+  NewBG
+    btnNewComer
+");
+        GameObject root = SceneKit.Tree(null, @"
+UI Root: UIRoot
+  MapCenter: ClientMapCenter
+  Audio: HRMusicManager
+    Music: AudioSource
+    Voice: AudioSource
+    Sound: AudioSource
+    Walk: AudioSource
+    Walk2: AudioSource
+  Camera 1: Camera, UICamera
+    Game: SceneManage
+      black: UISprite
+      Language: UISprite
+      Weapon
+        Box: BoxCollider
+        Sprite: UISprite
+      Effect
+        Sprite: UISprite
+      Role: UIRole, Rigidbody, BoxCollider
+        RoleSpirte: UISprite, RoleCloth
+          Fly: UISprite
+          Fa1: UISprite
+          Fa2: UISprite
+          Hat: UISprite
+          Or1: UISprite
+          Or2: UISprite
+          Or3: UISprite
+        Dir: UISprite
+        direction
+          Find: UISprite
+          Find0: UISprite
+        Def: UISprite
+        RoleCamera: MoveCamera, Camera, TweenPosition
+      MonsterGroup: MonsterManage
+        BOSS: UIBOSS, Rigidbody, BoxCollider
+          Sprite: UISprite
+          direction
+            Dir: UISprite
+          Vertigo: UISprite, JALTENORSpriteAnimation
+          Light: UISprite
+          Light1: UISprite
+          TASK: UISprite, TweenColor
+          WarningBack: UISprite
+          WarningSprite: UISprite
+          Def: UISprite
+      Map: MapManage
+        Ground 1: UISprite, BoxCollider, Rigidbody
+        LabelMapName
+          LableMapNameBack: UISprite
+          Label: UILabel
+          TASK: UISprite
+    LanguageManager: HRLanguageManager
+    PanelCombat: UIPanelCombat
+      Control: UIControl
+        ControlObj: UISprite
+      Control1: UIControl
+        ControlObj: UISprite
+      BackGround: UISprite, BoxCollider
+      BlackGroup
+        Black: UISprite
+      Label0
+        BackLabelInfo: UISprite
+        LabelTextInfo: UILabel
+      Loading: UISprite, BoxCollider
+        LoadSprite: UISprite
+        LoadSprite1: UISprite
+        LoadingNext: UISprite
+        MovePoint0: UISprite
+      LabelLoading: UILabel, BoxCollider
+      LabelNewInfo: UILabel
+      LabelMap: UILabel, TweenColor
+      LabelTime: UILabel
+      LabelGold: UILabel
+      Labelzuan: UILabel
+      Back4
+      Back6
+        Back7: UISprite
+      Back8
+      Def1: UILabel
+      Def2: UILabel
+      WeaponShow: UISprite
+      Weapondurable: UISprite
+      WeaponWaiting: UISprite
+      BackLabel: UISprite
+        LabelNum: UILabel
+        LabelText1: UILabel
+    UILogin: PanelLogin
+    UISetting: PanelSetting
+    UIMapMenu: PanelMapMenu
+    UISave: PanelSave
+    UIStar: PanelStar
+      Group
+    UIStarResult: PanelStarResult
+      Group
+    UIRewards: PanelRewards
+");
+        root.GetComponentInChildren<HRLanguageManager>(true).LanguageTxts = new[] { SceneKit.Text("Chinese"), SceneKit.Text("English") };
+        SceneKit.Link(root);
+        UIPanelCombat combat = root.GetComponentInChildren<UIPanelCombat>(true);
+        combat.obj = root.transform.Find("Camera 1/Game/Role").gameObject;
+        combat.obj.GetComponent<UIRole>().Dir = null;
+        root.SetActive(true);
+        return root;
+    }
+
+    /// <summary>
+    /// Plays the start path as a player would: on the login screen types the account and password
+    /// and logs in, registering the name first if the server doesn't know it (a saved account logs
+    /// in by itself); taps the loading screen once the load is complete. Gives true once the main
+    /// menu (PanelSet) is open, false on a wrong password or when a wait passes timeoutSeconds.
+    /// </summary>
+    public static bool Play(string account, string password, double timeoutSeconds = 30)
+    {
+        if (!PlayerLoop.RunUntil(() => GameObject.Find("PanelLogin") != null, timeoutSeconds)) return false;
+        if (GameObject.Find("Logo") != null)
+        {
+            Type("LoginAccount", account);
+            Type("LoginPwd", password);
+            Click("btnLogin");
+            string unknown = HRLanguageManager.GetTextByKey("LoginError2"), wrong = HRLanguageManager.GetTextByKey("LoginError1");
+            if (!PlayerLoop.RunUntil(() => GameObject.Find("PanelLogin") == null || Shown(unknown) || Shown(wrong), timeoutSeconds) || Shown(wrong)) return false;
+            if (GameObject.Find("PanelLogin") != null)
+            {
+                Click("btnToRegist");
+                Type("RegistAccount", account);
+                Type("RegistPwd", password);
+                Type("RegistPwd2", password);
+                Type("RegistEmail", "player@example.com");
+                Click("btnRegist");
+            }
+        }
+        if (!PlayerLoop.RunUntil(() => GameObject.Find("LoadingNext") != null, timeoutSeconds)) return false;
+        Click("Loading");
+        return PlayerLoop.RunUntil(() => GameObject.Find("PanelSet") != null, timeoutSeconds);
+    }
+
+    static void Type(string input, string text) { GameObject.Find(input).GetComponent<UIInput>().value = text; }
+    static void Click(string button) { GameObject.Find(button).SendMessage("OnClick"); }
+    static bool Shown(string text) { return UnityEngine.Object.FindObjectsOfType<UILabel>().Any(l => l.text == text); }
+}
