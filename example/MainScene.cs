@@ -2,10 +2,20 @@
 // name or through an inspector field, and the panels' prefabs that it loads by name.
 using UnityEngine;
 
-public static class MainScene
+public static partial class MainScene
 {
+    // The panels' prefabs of each part of the game, registered in the files beside this one.
+    static partial void NetworkPrefabs();
+    static partial void StatePrefabs();
+    static partial void CombatPrefabs();
+    static partial void MenuPrefabs();
+
     public static GameObject Build()
     {
+        NetworkPrefabs();
+        StatePrefabs();
+        CombatPrefabs();
+        MenuPrefabs();
         SceneKit.Prefab("Scene/PanelLogin", @"
 PanelLogin
   Left: UIAnchor
@@ -169,6 +179,14 @@ UI Root: UIRoot
     UIStarResult: PanelStarResult
       Group
     UIRewards: PanelRewards
+    UITask: TaskUI
+    UITalk: TalkUI
+    UIRank: PanelRank
+    UIShop: PanelShop
+    UIAchieve: PanelAchievement
+    UIOver: PanelOver
+    UIBag: PanelBag
+    UIWorld: WorldMap
 ");
         root.GetComponentInChildren<HRLanguageManager>(true).LanguageTxts = new[] { SceneKit.Text("Chinese"), SceneKit.Text("English") };
         SceneKit.Link(root);

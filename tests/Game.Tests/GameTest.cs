@@ -24,10 +24,12 @@ public static class Server
 
     static int Start()
     {
-        string dir = AppContext.BaseDirectory;
-        while (!File.Exists(Path.Combine(dir, "Game.sln"))) dir = Path.GetDirectoryName(dir);
-        string dll = Directory.GetFiles(Path.Combine(dir, "stubs", "GameServer", "bin"), "GameServer.dll", SearchOption.AllDirectories)
-            .OrderByDescending(File.GetLastWriteTimeUtc).First();
+        string dll = null;
+        for (string dir = AppContext.BaseDirectory; dll == null; dir = Path.GetDirectoryName(dir))
+            foreach (string built in new[] { "stubs/GameServer/bin", "GameServer" })
+                if (Directory.Exists(Path.Combine(dir, built)))
+                    dll ??= Directory.GetFiles(Path.Combine(dir, built), "GameServer.dll", SearchOption.AllDirectories)
+                        .OrderByDescending(File.GetLastWriteTimeUtc).FirstOrDefault();
         Process p = Process.Start(new ProcessStartInfo("dotnet")
         {
             ArgumentList = { dll, "0", Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "xml") },
