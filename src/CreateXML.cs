@@ -224,7 +224,7 @@ public void create_Chapter_xml(List<ChapterManage.monster> list, List<TriggerBas
         montalk.InnerText =got.talk.ToString();
         Monster.Attributes.Append(montalk);
         XmlAttribute mondenfenceID = xmlDoc.CreateAttribute("DefenceID");
-        mondenfenceID.InnerText =got.NowDefence.ToString();
+        mondenfenceID.InnerText =got.DefenceID.ToString();
         Monster.Attributes.Append(mondenfenceID);
         XmlAttribute moninvincibility = xmlDoc.CreateAttribute("invincibility");
         moninvincibility.InnerText =got.invincibility.ToString();

@@ -113,10 +113,10 @@ public class MapClone : MonoBehaviour {
         // Re-apply the grab offset captured on press.
         this.transform.localPosition = new Vector3(pLocal.x + mPosCount.x, pLocal.y + mPosCount.y, 0.0f);
 
-        // Only "Matter" items are clamped; half the sprite width serves as the margin on both
-        // axes.
+        // Only "Matter" items are clamped; half the sprite's width and height serve as the margins.
         if (this.gameObject.name.StartsWith("Matter")) {
             float w = this.gameObject.GetComponent<UISprite>().width / 2.0f;
+            float h = this.gameObject.GetComponent<UISprite>().height / 2.0f;
             float wArea = DesignAreaCenter.GetInstance().mSize.x / 2.0f;
             float hArea = DesignAreaCenter.GetInstance().mSize.y / 2.0f;
 
@@ -126,13 +126,11 @@ public class MapClone : MonoBehaviour {
             if (this.transform.localPosition.x < (-wArea) + w) {
                 this.transform.localPosition = new Vector3((-wArea) + w, this.transform.localPosition.y, 0.0f);
             }
-            // Vertical limit also uses the width, so a tall item can reach past the top or bottom
-            // edge.
-            if (this.transform.localPosition.y > (hArea - w)) {
-                this.transform.localPosition = new Vector3(this.transform.localPosition.x, hArea - w, 0.0f);
+            if (this.transform.localPosition.y > (hArea - h)) {
+                this.transform.localPosition = new Vector3(this.transform.localPosition.x, hArea - h, 0.0f);
             }
-            if (this.transform.localPosition.y < (-hArea) + w) {
-                this.transform.localPosition = new Vector3(this.transform.localPosition.x, (-hArea) + w, 0.0f);
+            if (this.transform.localPosition.y < (-hArea) + h) {
+                this.transform.localPosition = new Vector3(this.transform.localPosition.x, (-hArea) + h, 0.0f);
             }
         }
     }

@@ -145,7 +145,7 @@ public class OneMonster : MonoBehaviour {
         mon.weaponID = WID;
         mon.npc = NPC;
         mon.talk = DH;
-        mon.NowDefence = Def;
+        mon.DefenceID = Def;
         mon.invincibility = WD;
         List<Vector3> posList = new List<Vector3>();
         foreach (GameObject pos in PosList) {

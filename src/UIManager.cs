@@ -1599,7 +1599,7 @@ public class UIManager : MonoBehaviour {
 			one.DH = m.talk;
 			one.JY = m.transaction;
 			one.NPC = m.npc;
-			one.Def = m.NowDefence;
+			one.Def = m.DefenceID;
 			one.type = m.moveType;
 			// The route list is loaded by a separate coroutine on the monster, so the route may
 			// finish after this method returns.

@@ -91,6 +91,14 @@ public class UIButton : MonoBehaviour
     public string normalSprite, hoverSprite, pressedSprite;
 }
 
+/// <summary>On a click sends functionName, with this object, to target (this object when unset).</summary>
+public class UIButtonMessage : MonoBehaviour
+{
+    public GameObject target;
+    public string functionName;
+    void OnClick() { (target != null ? target : gameObject).SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver); }
+}
+
 /// <summary>
 /// Holds the delegates that NGUI's events call: a click, press or drag is sent to the object as
 /// the message OnClick, OnPress(bool) or OnDrag(Vector2), as NGUI's camera sends them.

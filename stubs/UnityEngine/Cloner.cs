@@ -37,7 +37,7 @@ namespace UnityEngine
             map[g.transform] = copy.transform;
             foreach (Component c in g.components.Skip(1).Where(c => !c.destroyed))
             {
-                Component cc = (Component)Activator.CreateInstance(c.GetType(), true);
+                Component cc = Component.Create(c.GetType());
                 cc.m_GameObject = copy;
                 copy.components.Add(cc);
                 map[c] = cc;

@@ -1,5 +1,5 @@
 // Plain stand-in for the Unity engine: clock, log, application paths, PlayerPrefs, Resources, WWW,
-// audio, camera, and input and screen that a host without a device gives (nothing pressed).
+// audio, camera, and input and screen that a host without a device gives (no keys; a mouse the host moves).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -231,20 +231,23 @@ namespace UnityEngine
         public TouchPhase phase;
     }
 
-    /// <summary>No keyboard, mouse or touch screen: nothing is ever pressed.</summary>
+    /// <summary>No keyboard; the mouse and the touches are where a host or test puts them, the mouse's buttons held in mouseButtons.</summary>
     public static class Input
     {
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
+        public static Vector3 mousePosition = Vector3.zero;
+        public static readonly HashSet<int> mouseButtons = new HashSet<int>();
         public static bool anyKey { get { return false; } }
-        public static int touchCount { get { return 0; } }
-        public static Touch GetTouch(int index) { return default(Touch); }
+        /// <summary>The fingers on the screen, as a host or test puts them.</summary>
+        public static readonly List<Touch> touches = new List<Touch>();
+        public static int touchCount { get { return touches.Count; } }
+        public static Touch GetTouch(int index) { return touches[index]; }
         public static bool GetKey(string name) { return false; }
         public static bool GetKey(KeyCode key) { return false; }
         public static bool GetKeyDown(string name) { return false; }
         public static bool GetKeyDown(KeyCode key) { return false; }
         public static bool GetKeyUp(string name) { return false; }
         public static bool GetKeyUp(KeyCode key) { return false; }
-        public static bool GetMouseButton(int button) { return false; }
+        public static bool GetMouseButton(int button) { return mouseButtons.Contains(button); }
         public static bool GetMouseButtonDown(int button) { return false; }
         public static bool GetMouseButtonUp(int button) { return false; }
     }

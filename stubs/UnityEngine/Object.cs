@@ -100,6 +100,18 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
         public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, options); }
         public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_GameObject.BroadcastMessage(methodName, value, options); }
+
+        /// <summary>A new component; a script whose constructors all take arguments is made without running them (only its base's).</summary>
+        internal static Component Create(Type type)
+        {
+            const System.Reflection.BindingFlags all = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+            if (type.GetConstructor(all, Type.EmptyTypes) != null) return (Component)Activator.CreateInstance(type, true);
+            Component c = (Component)RuntimeHelpers.GetUninitializedObject(type);
+            Type t = type.BaseType;
+            while (t.GetConstructor(all, Type.EmptyTypes) == null) t = t.BaseType;
+            t.GetConstructor(all, Type.EmptyTypes).Invoke(c, null);
+            return c;
+        }
     }
 
     public class Behaviour : Component
@@ -191,7 +203,7 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
         {
-            Component c = (Component)Activator.CreateInstance(type, true);
+            Component c = Component.Create(type);
             c.m_GameObject = this;
             components.Add(c);
             if (c is MonoBehaviour mb && activeInHierarchy) PlayerLoop.Wake(mb);

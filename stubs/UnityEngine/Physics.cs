@@ -143,7 +143,11 @@ namespace UnityEngine
                     if ((ra == null && rb == null) || (ra != null && ra == rb)) continue;
                     if (a.bounds.Intersects(b.bounds)) now.Add((a, b));
                 }
-            foreach (var p in now) Tell(p, touching.Contains(p) ? "Stay" : "Enter");
+            foreach (var p in now)
+            {
+                if (!touching.Contains(p)) Tell(p, "Enter");
+                Tell(p, "Stay");
+            }
             foreach (var p in touching.Where(p => !now.Contains(p)).ToList())
                 if (p.Item1 && p.Item2) Tell(p, "Exit");
             touching = now;
@@ -196,7 +200,7 @@ namespace UnityEngine
             return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance);
         }
 
-        /// <summary>Every box the ray meets within the distance, found by the slab test.</summary>
+        /// <summary>Every box the ray meets within the distance, found by the slab test; a box the ray starts inside is not met.</summary>
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity)
         {
             Vector3 d = direction.normalized;
@@ -207,15 +211,17 @@ namespace UnityEngine
                 Bounds b = c.bounds;
                 float near = 0f, far = maxDistance;
                 bool miss = false;
+                bool inside = true;
                 for (int k = 0; k < 3 && !miss; k++)
                 {
+                    inside &= origin[k] > b.min[k] && origin[k] < b.max[k];
                     if (Math.Abs(d[k]) < 1e-8f) { miss = origin[k] < b.min[k] || origin[k] > b.max[k]; continue; }
                     float t1 = (b.min[k] - origin[k]) / d[k], t2 = (b.max[k] - origin[k]) / d[k];
                     near = Math.Max(near, Math.Min(t1, t2));
                     far = Math.Min(far, Math.Max(t1, t2));
                     miss = near > far;
                 }
-                if (!miss) hits.Add(new RaycastHit { collider = c, distance = near, point = origin + d * near });
+                if (!miss && !inside) hits.Add(new RaycastHit { collider = c, distance = near, point = origin + d * near });
             }
             return hits.ToArray();
         }

@@ -53,6 +53,7 @@ namespace UnityEngine
             foreach (GameObject g in AllObjects().Where(g => g.transform.parent == null)) DestroyNow(g);
             objects.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear(); Exceptions.Clear();
             Physics.Clear();
+            Input.touches.Clear();
             Resources.Clear();
             Time.Reset();
         }

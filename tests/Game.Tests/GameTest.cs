@@ -8,6 +8,10 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         PlayerLoop.Reset();
+        // The game's singletons start empty, as in a fresh program.
+        foreach (Type t in typeof(SceneManage).Assembly.GetTypes())
+            foreach (var f in t.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+                if (f.FieldType == t && !f.IsInitOnly && !f.IsLiteral) f.SetValue(null, null);
         Application.persistentDataPath = Directory.CreateTempSubdirectory("game-test").FullName;
     }
 
