@@ -81,6 +81,7 @@ PanelSet
     btnType1: UISprite
     btnType2: UISprite
     btnType3: UISprite
+    btnLanguage: UISprite
   NewBG
     btnNewComer
 ");
@@ -117,6 +118,14 @@ UI Root: UIRoot
           Find0: UISprite
         Def: UISprite
         RoleCamera: MoveCamera, Camera, TweenPosition
+        Yell: UISprite, BoomEffect
+        RoleBlood: UISprite
+        LabelEffect: UILabel
+        Foot
+          0: UISprite
+          1: UISprite
+          2: UISprite
+          3: UISprite
       MonsterGroup: MonsterManage
         BOSS: UIBOSS, Rigidbody, BoxCollider
           Sprite: UISprite
@@ -129,6 +138,9 @@ UI Root: UIRoot
           WarningBack: UISprite
           WarningSprite: UISprite
           Def: UISprite
+          Yell: UISprite, BoomEffect
+          Target
+          WalkPatrolPrefab
       Map: MapManage
         Ground 1: UISprite, BoxCollider, Rigidbody
         LabelMapName
@@ -147,6 +159,8 @@ UI Root: UIRoot
       Label0
         BackLabelInfo: UISprite
         LabelTextInfo: UILabel
+        BackLabelYES: UISprite, BoxCollider
+        BackLabelNO: UISprite, BoxCollider
       Loading: UISprite, BoxCollider
         LoadSprite: UISprite
         LoadSprite1: UISprite
@@ -158,6 +172,7 @@ UI Root: UIRoot
       LabelTime: UILabel
       LabelGold: UILabel
       Labelzuan: UILabel
+      LabelKill: UILabel, TweenColor, TweenScale
       Back4
       Back6
         Back7: UISprite
@@ -175,9 +190,40 @@ UI Root: UIRoot
     UIMapMenu: PanelMapMenu
     UISave: PanelSave
     UIStar: PanelStar
-      Group
+      Group: BoxCollider
+        LabelMapName2: UILabel
+        LabelStarNum: UILabel
+        TEXT1
+          Labeltext1: UILabel
+          Labeltext2: UILabel
+          New: UISprite
+            Label: UILabel
+        TEXT2
+          Labeltext1: UILabel
+          Labeltext2: UILabel
+          New: UISprite
+            Label: UILabel
+        TEXT3
+          Labeltext1: UILabel
+          Labeltext2: UILabel
+          New: UISprite
+            Label: UILabel
+        Start1: UISprite, TweenScale
+        Start2: UISprite, TweenScale
+        Start3: UISprite, TweenScale
     UIStarResult: PanelStarResult
       Group
+        LabelMapName2: UILabel
+        LabelAuthor: UILabel
+        LabelPlayNum: UILabel
+        LabelTime0: UILabel
+        LabelStarNum: UILabel
+        Start0: UISprite
+        Start1: UISprite, BoxCollider
+        Start2: UISprite, BoxCollider
+        Start3: UISprite, BoxCollider
+        Start4: UISprite, BoxCollider
+        Start5: UISprite, BoxCollider
     UIRewards: PanelRewards
     UITask: TaskUI
     UITalk: TalkUI
@@ -193,6 +239,11 @@ UI Root: UIRoot
         UIPanelCombat combat = root.GetComponentInChildren<UIPanelCombat>(true);
         combat.obj = root.transform.Find("Camera 1/Game/Role").gameObject;
         combat.obj.GetComponent<UIRole>().Dir = null;
+        combat.obj.GetComponent<BoxCollider>().size = new Vector3(60, 60, 300);
+        root.transform.Find("Camera 1/Game/MonsterGroup/BOSS").GetComponent<BoxCollider>().size = new Vector3(60, 60, 300);
+        combat.Camera0 = root.transform.Find("Camera 1").GetComponent<Camera>();
+        combat.transform.Find("Control").localPosition = new Vector3(200, 200, 0);
+        combat.transform.Find("Control1").localPosition = new Vector3(-200, 200, 0);
         root.SetActive(true);
         return root;
     }

@@ -657,9 +657,9 @@ public class PanelStar: MonoBehaviour
                 SetInfo(TEXT1, Text1, Text2,newass.CLEARANCE_NEW);
                 k++;
             }
-            // The time goal counts as met only when the recorded time is below the limit and not
+            // The time goal counts as met when the recorded time is at or below the limit and not
             // 0. A recorded 0 shows in grey.
-            if (assl.TIME_LIMIT < ass.TIME_LIMIT && assl.TIME_LIMIT!=0)
+            if (assl.TIME_LIMIT <= ass.TIME_LIMIT && assl.TIME_LIMIT!=0)
             {
                 string Text1 = "[FFD700]" + HRLanguageManager.GetTextByKey("TEXT42") + "[-]";
                 string Text2 = "[00FF00]" + assl.TIME_LIMIT + "/" + ass.TIME_LIMIT + "[-]";
