@@ -182,7 +182,7 @@ public class MonsterCenter {
             Multi_Kill_List.Add(Multi_Kill);
             if (Multi_Kill > 2&&ServerManage.play.chapterId!=11120)
             {
-                ServerManage.ChangeGold((Multi_Kill - 2) * 2);//多杀奖励
+                PropUtil.GetInstance().changeGold((Multi_Kill - 2) * 2);//多杀奖励
                 string str = HRLanguageManager.GetTextByKey("TEXT15").Replace("XXX", ((Multi_Kill - 2) * 2).ToString());
                 SceneManage.GetInstance().m_UIPanelCombat.ShowText(str, "Coin", 2);
             }

@@ -656,10 +656,8 @@ public class PanelMapMenu : MonoBehaviour {
         MenuList.Clear();
         Dictionary<string, string> dic = new Dictionary<string, string>();
         dic.Add("a", SceneManage.GetInstance().m_Login.AccountID.ToString());
-        // Offset of the first row for the requested page. Page 1 gives -1, clamped to 0; page 3
-        // with 5 per page gives (3-1)*5-1 = 9, one before the plain 10 a zero-based offset would
-        // give.
-        int reduceNum = (curPage - 1) * PageNum - 1;
+        // Offset of the first row for the requested page: page 3 with 5 per page starts at 10.
+        int reduceNum = (curPage - 1) * PageNum;
         if (reduceNum < 0)
         {
             reduceNum = 0;

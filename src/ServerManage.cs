@@ -403,7 +403,7 @@ public static class ServerManage
 	}
 
 	/// <summary>
-	/// Like Attack2, but damage is the player's attack plus the weapon's attack, and a weapon whose
+	/// Like Attack2, but damage is the attacker's attack plus the weapon's attack, and a weapon whose
 	/// sunder value is 1 ignores defence.
 	/// </summary>
 	public static void Attack(int aid,int wid,int bid)
@@ -426,7 +426,7 @@ public static class ServerManage
 
         if(bid>0)   //怪物
         {
-            int Atk = play.role.Attack + Atk1;
+            int Atk = (aid > 0 ? ChapterManage.GetInstance().chapter.DicMonster[aid].role.Attack : play.role.Attack) + Atk1;
             int Sum = ChapterManage.GetInstance().getSunderByWid(wid);
             int Defspr = ChapterManage.GetInstance().chapter.DicMonster[bid].NowDefence;
             int Hp = ChapterManage.GetInstance().chapter.DicMonster[bid].role.NowBlood;
@@ -493,7 +493,7 @@ public static class ServerManage
         else
         {
             
-            int Atk = play.role.Attack+Atk1;
+            int Atk = (aid > 0 ? ChapterManage.GetInstance().chapter.DicMonster[aid].role.Attack : play.role.Attack) + Atk1;
             int Sum = ChapterManage.GetInstance().getSunderByWid(wid);
             int Defspr = play.propD.vlaue;
             int Def = play.role.Defence;

@@ -879,9 +879,8 @@ namespace PublicXml
 		}
 
 		public IEnumerator loading_Dialogue_xml(string path) {
-			// Only Dialogue_XML is cleared here. Dialogue2_XML keeps the lists from earlier loads,
-			// and new lines are added to them.
 			Dialogue_XML.Clear (); 
+			Dialogue2_XML.Clear ();
 			XmlDocument xmlDoc = new XmlDocument ();
 			yield return SceneManage.GetInstance ().StartCoroutine (ServerManage.ReadFile(xmlDoc, path));
 			//读取到了正确的文件格式时

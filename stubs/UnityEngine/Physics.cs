@@ -72,15 +72,22 @@ namespace UnityEngine
             get
             {
                 Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue), max = -min;
-                for (int i = 0; i < 8; i++)
+                foreach (Vector3 w in Corners())
                 {
-                    Vector3 c = center + Vector3.Scale(size / 2f, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1));
-                    Vector3 w = transform.TransformPoint(c);
                     min = Vector3.Min(min, w);
                     max = Vector3.Max(max, w);
                 }
                 return new Bounds { min = min, max = max };
             }
+        }
+
+        /// <summary>The collider's eight corners in the world.</summary>
+        internal Vector3[] Corners()
+        {
+            Vector3[] corners = new Vector3[8];
+            for (int i = 0; i < 8; i++)
+                corners[i] = transform.TransformPoint(center + Vector3.Scale(size / 2f, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1)));
+            return corners;
         }
     }
 
@@ -141,7 +148,7 @@ namespace UnityEngine
                     Collider a = all[i], b = all[j];
                     Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
                     if ((ra == null && rb == null) || (ra != null && ra == rb)) continue;
-                    if (a.bounds.Intersects(b.bounds)) now.Add((a, b));
+                    if (Overlap(a, b)) now.Add((a, b));
                 }
             foreach (var p in now)
             {
@@ -158,9 +165,25 @@ namespace UnityEngine
             foreach (Collider own in all.Where(c => !c.isTrigger && c.attachedRigidbody == rb))
                 foreach (Collider other in all)
                     if (!other.isTrigger && other.attachedRigidbody != rb && (other.attachedRigidbody == null || !other.attachedRigidbody.Moves)
-                        && own.bounds.Intersects(other.bounds))
+                        && Overlap(own, other))
                         return true;
             return false;
+        }
+
+        /// <summary>
+        /// Whether two colliders overlap: by their bounds, and boxes turned about z also by their own
+        /// sides (no side of either box separates them).
+        /// </summary>
+        static bool Overlap(Collider a, Collider b)
+        {
+            if (!a.bounds.Intersects(b.bounds)) return false;
+            BoxCollider x = a as BoxCollider, y = b as BoxCollider;
+            if (x == null || y == null) return true;
+            Vector3[] cx = x.Corners(), cy = y.Corners();
+            foreach (Vector3 axis in new[] { x.transform.right, x.transform.up, y.transform.right, y.transform.up })
+                if (cx.Max(c => Vector3.Dot(c, axis)) <= cy.Min(c => Vector3.Dot(c, axis)) || cy.Max(c => Vector3.Dot(c, axis)) <= cx.Min(c => Vector3.Dot(c, axis)))
+                    return false;
+            return true;
         }
 
         static void Tell((Collider a, Collider b) p, string phase)
