@@ -116,6 +116,7 @@ UI Root: UIRoot
         direction
           Find: UISprite
           Find0: UISprite
+          Light: BoxCollider
         Def: UISprite
         RoleCamera: MoveCamera, Camera, TweenPosition
         Yell: UISprite, BoomEffect
@@ -240,6 +241,11 @@ UI Root: UIRoot
         combat.obj = root.transform.Find("Camera 1/Game/Role").gameObject;
         combat.obj.GetComponent<UIRole>().Dir = null;
         combat.obj.GetComponent<BoxCollider>().size = new Vector3(60, 60, 300);
+        BoxCollider reach = combat.obj.transform.Find("direction/Light").GetComponent<BoxCollider>();
+        reach.isTrigger = true;
+        // The project's physics setting: sight rays pass through trigger boxes such as this reach.
+        Physics.queriesHitTriggers = false;
+        reach.size = new Vector3(120, 120, 300);
         root.transform.Find("Camera 1/Game/MonsterGroup/BOSS").GetComponent<BoxCollider>().size = new Vector3(60, 60, 300);
         combat.Camera0 = root.transform.Find("Camera 1").GetComponent<Camera>();
         combat.transform.Find("Control").localPosition = new Vector3(200, 200, 0);

@@ -110,6 +110,8 @@ namespace UnityEngine
 
     public static class Physics
     {
+        /// <summary>The project's setting: whether raycasts meet trigger boxes.</summary>
+        public static bool queriesHitTriggers = true;
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
         internal static void Clear() { touching.Clear(); }
@@ -229,7 +231,7 @@ namespace UnityEngine
             Vector3 d = direction.normalized;
             List<RaycastHit> hits = new List<RaycastHit>();
             if (d == Vector3.zero) return hits.ToArray();
-            foreach (Collider c in Live())
+            foreach (Collider c in Live().Where(c => queriesHitTriggers || !c.isTrigger))
             {
                 Bounds b = c.bounds;
                 float near = 0f, far = maxDistance;

@@ -15,14 +15,12 @@ public class ChapterTests : PlayTest
         while (Monsters[id].role.NowBlood > 0) ServerManage.Attack(-1, 3000, id);
     }
 
-    /// <summary>
-    /// Stands beside an NPC (posted to the action button as PublicPerson posts a touched NPC) and
-    /// presses the action button; gives the talk's lines once shown.
-    /// </summary>
+    /// <summary>Walks up beside an NPC and presses the action button; gives the talk's lines once shown.</summary>
     static string[] TalkTo(int npc)
     {
-        ChapterManage.monster m = Monsters[npc];
-        NotificationCenter.DefaultCenter().PostNotification(Scene.m_UIRole, "UpDataWeapon", new prop { ID = -1, modelID = m.roleID, vlaue = m.ID });
+        Transform m = Object.FindObjectsOfType<UIBOSS>().First(b => b.Monster.ID == npc).transform;
+        Scene.m_Role.transform.localPosition = m.localPosition + new Vector3(-80, 0, 0);
+        Assert.True(PlayerLoop.RunUntil(() => Scene.m_UIPanelCombat.Getp != null && Scene.m_UIPanelCombat.Getp.vlaue == npc, 5));
         Scene.m_UIPanelCombat.ThrowAndPick();
         Assert.True(PlayerLoop.RunUntil(() => Find("SpriteBackOK") != null, 10));
         return At("UITalk/UI1/PanelShow/Item").GetComponentsInChildren<SelfTalk>().Select(t => t.LabelContent.text).ToArray();
