@@ -5,6 +5,9 @@
 // The main scene reaches the server named by GAME_SERVER ("127.0.0.1:8888" for the stand-in).
 using UnityEngine;
 
+// Unset, the game would reach its own fixed addresses; the host keeps it on this machine.
+if (Environment.GetEnvironmentVariable("GAME_SERVER") == null) Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:8888");
+
 if (args.Length > 0 && args[0] == "designer")
 {
     int account = args.Length > 1 ? int.Parse(args[1]) : 1, slot = args.Length > 2 ? int.Parse(args[2]) : 1;

@@ -13,6 +13,8 @@ public abstract class GameTest : IDisposable
             foreach (var f in t.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
                 if (f.FieldType == t && !f.IsInitOnly && !f.IsLiteral) f.SetValue(null, null);
         Application.persistentDataPath = Directory.CreateTempSubdirectory("game-test").FullName;
+        // No test reaches the game's fixed addresses: a closed local port unless a test sets its server.
+        Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:1");
     }
 
     public virtual void Dispose() { PlayerLoop.Reset(); }
