@@ -161,7 +161,7 @@ public class AchieveCenter
     {
         Dictionary<int, int> got = new Dictionary<int, int>();
         XmlDocument xmldoc = new XmlDocument();
-        xmldoc.LoadXml(LoadFile(path));
+        xmldoc.Load(Application.persistentDataPath + "/" + path);
         XmlNode xn = xmldoc.SelectSingleNode("Root");
         for (int i = 0; i < xn.ChildNodes.Count; i++)
         {
@@ -174,21 +174,6 @@ public class AchieveCenter
         }
     }
 
-    string LoadFile(string path)
-    {
-        StreamReader sr = null;
-        try
-        {
-            sr = File.OpenText(Application.persistentDataPath + "/" + path);
-        }
-        catch
-        {
-            return null;
-        }
-        string str = sr.ReadToEnd();
-        sr.Close();
-        return str;
-    }
 
     bool exist()
     {

@@ -184,7 +184,7 @@ public class AssessUtil
     {
         assessMap.Clear();
         XmlDocument xmldoc = new XmlDocument();
-        xmldoc.LoadXml(LoadFile(path));
+        xmldoc.Load(Application.persistentDataPath + "/" + path);
         XmlNode xn = xmldoc.SelectSingleNode("Root");
         for (int i = 0; i < xn.ChildNodes.Count; i++)
         {
@@ -198,21 +198,6 @@ public class AssessUtil
         }
     }
 
-    string LoadFile(string path)
-    {
-        StreamReader sr = null;
-        try
-        {
-            sr = File.OpenText(Application.persistentDataPath + "/" + path);
-        }
-        catch
-        {
-            return null;
-        }
-        string str = sr.ReadToEnd();
-        sr.Close();
-        return str;
-    }
 
     bool exist(string name)
     {

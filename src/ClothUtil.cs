@@ -96,7 +96,7 @@ public class ClothUtil
     {
         clothMap.Clear();
         XmlDocument xmldoc = new XmlDocument();
-        xmldoc.LoadXml(LoadFile(path));
+        xmldoc.Load(Application.persistentDataPath + "/" + path);
         XmlNode xn = xmldoc.SelectSingleNode("Root");
         for (int i = 0; i < xn.ChildNodes.Count; i++)
         {
@@ -105,21 +105,6 @@ public class ClothUtil
         }
     }
 
-    string LoadFile(string path)
-    {
-        StreamReader sr = null;
-        try
-        {
-            sr = File.OpenText(Application.persistentDataPath + "/" + path);
-        }
-        catch
-        {
-            return null;
-        }
-        string str = sr.ReadToEnd();
-        sr.Close();
-        return str;
-    }
 
     bool exist()
     {
