@@ -188,8 +188,6 @@ public abstract class UITweener : MonoBehaviour
     bool forward = true;
     EventDelegate.Callback finished;
 
-    public float tweenFactor { get { return factor; } }
-
     protected abstract void OnUpdate(float t);
 
     public void Play(bool playForward = true)
@@ -198,8 +196,6 @@ public abstract class UITweener : MonoBehaviour
         started = -1f;
         enabled = true;
     }
-    public void PlayForward() { Play(true); }
-    public void PlayReverse() { Play(false); }
 
     public void ResetToBeginning()
     {

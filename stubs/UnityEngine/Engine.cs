@@ -17,16 +17,13 @@ namespace UnityEngine
         public static float fixedDeltaTime { get { return captureDeltaTime; } set { captureDeltaTime = value; } }
         public static float timeScale = 1f;
         public static int frameCount { get; private set; }
-        public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad { get { return time; } }
         internal static void Advance()
         {
             frameCount++;
             deltaTime = captureDeltaTime * timeScale;
             time += deltaTime;
-            realtimeSinceStartup += captureDeltaTime;
         }
-        internal static void Reset() { time = 0; deltaTime = 0; frameCount = 0; realtimeSinceStartup = 0; timeScale = 1f; }
+        internal static void Reset() { time = 0; deltaTime = 0; frameCount = 0; timeScale = 1f; }
     }
 
     public static class Debug
@@ -67,7 +64,6 @@ namespace UnityEngine
         public static string loadedLevelName { get; private set; }
         public static void LoadLevel(string name) { loadedLevelName = name; Debug.Log("LoadLevel " + name); }
         public static void Quit() { isQuitting = true; }
-        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
     }
 
     /// <summary>Preferences kept in a file, prefs.txt, under persistentDataPath.</summary>
@@ -91,11 +87,6 @@ namespace UnityEngine
         }
         public static void SetString(string key, string value) { var d = Read(); d[key] = value; Write(d); }
         public static string GetString(string key, string defaultValue = "") { return Read().TryGetValue(key, out string v) ? v : defaultValue; }
-        public static void SetInt(string key, int value) { SetString(key, value.ToString()); }
-        public static int GetInt(string key, int defaultValue = 0) { return int.TryParse(GetString(key, null), out int v) ? v : defaultValue; }
-        public static bool HasKey(string key) { return Read().ContainsKey(key); }
-        public static void DeleteKey(string key) { var d = Read(); d.Remove(key); Write(d); }
-        public static void DeleteAll() { Write(new Dictionary<string, string>()); }
         public static void Save() { }
     }
 
@@ -109,9 +100,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction { public bool isDone { get { return true; } } }
     public class AudioClip : Object { public float length; }
     public class Texture : Object { public int width, height; }
-    public class Texture2D : Texture { }
-    public class Material : Object { public Texture mainTexture; }
-    public class Shader : Object { }
 
     /// <summary>
     /// Assets by name. A host registers the ones it has (its scene objects); anything else gives a
@@ -181,14 +169,7 @@ namespace UnityEngine
         public float volume = 1f, pitch = 1f;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = clip != null; }
-        public void PlayOneShot(AudioClip c, float volumeScale = 1f) { }
         public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
-    }
-    public class AudioListener : Behaviour
-    {
-        public static float volume = 1f;
-        public static bool pause;
     }
 
     /// <summary>An orthographic camera: the screen's centre is the camera's position.</summary>
@@ -257,6 +238,5 @@ namespace UnityEngine
     public static class Handheld
     {
         public static void PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode mode) { Debug.Log("movie " + path); }
-        public static void Vibrate() { }
     }
 }

@@ -28,7 +28,6 @@ namespace UnityEngine
         public virtual string name { get { return m_Name; } set { m_Name = value; } }
         public HideFlags hideFlags;
 
-        public int GetInstanceID() { return RuntimeHelpers.GetHashCode(this); }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
@@ -58,7 +57,6 @@ namespace UnityEngine
             if (!IsNull(obj)) PlayerLoop.ScheduleDestroy(obj, Time.time + t);
         }
         public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) PlayerLoop.DestroyNow(obj); }
-        public static void DontDestroyOnLoad(Object target) { }
 
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
         public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
@@ -84,7 +82,6 @@ namespace UnityEngine
         public Transform transform { get { return m_GameObject?.transform; } }
         public override string name { get { return m_GameObject?.name; } set { m_GameObject.name = value; } }
         public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
-        public bool CompareTag(string t) { return m_GameObject.tag == t; }
 
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
@@ -99,7 +96,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
         public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, options); }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_GameObject.BroadcastMessage(methodName, value, options); }
 
         /// <summary>A new component; a script whose constructors all take arguments is made without running them (only its base's).</summary>
         internal static Component Create(Type type)
@@ -129,7 +125,6 @@ namespace UnityEngine
                     PlayerLoop.SetEnabled(mb, value);
             }
         }
-        public bool isActiveAndEnabled { get { return m_Enabled && m_GameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -152,8 +147,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) { PlayerLoop.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { PlayerLoop.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { PlayerLoop.CancelInvoke(this, methodName); }
-        public bool IsInvoking(string methodName) { return PlayerLoop.IsInvoking(this, methodName); }
-        public bool IsInvoking() { return PlayerLoop.IsInvoking(this, null); }
 
         public static void print(object message) { Debug.Log(message); }
     }
@@ -254,14 +247,6 @@ namespace UnityEngine
             if (!Messages.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
         }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool any = false;
-            foreach (GameObject g in Subtree(false).ToList()) any |= Messages.Send(g, methodName, value);
-            if (!any && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver on " + name);
-        }
-        public bool CompareTag(string t) { return tag == t; }
 
         /// <summary>Finds an active object by name, or by a path of names from a root ("a/b").</summary>
         public static GameObject Find(string name)
@@ -278,12 +263,6 @@ namespace UnityEngine
                 return null;
             }
             return PlayerLoop.AllObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-        }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return PlayerLoop.AllObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
         }
     }
 
@@ -344,11 +323,7 @@ namespace UnityEngine
         static float Div(float a, float b) { return b == 0f ? a : a / b; }
 
         public Transform GetChild(int index) { return children[index]; }
-        public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.children.IndexOf(this); }
-        public void SetAsLastSibling() { if (m_Parent != null) { m_Parent.children.Remove(this); m_Parent.children.Add(this); } }
-        public void DetachChildren() { foreach (Transform c in children.ToList()) c.SetParent(null); }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_Parent) if (t == p) return true; return false; }
 
         /// <summary>Finds a child by name, or a descendant by a path of names ("a/b").</summary>
         public Transform Find(string name)
@@ -377,7 +352,6 @@ namespace UnityEngine
         }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
         public Vector3 TransformDirection(float x, float y, float z) { return rotation * new Vector3(x, y, z); }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
         public void Translate(Vector3 translation, Space relativeTo = Space.Self)
         {
@@ -390,7 +364,5 @@ namespace UnityEngine
             else rotation = Quaternion.Euler(eulers) * rotation;
         }
         public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) { Rotate(new Vector3(x, y, z), relativeTo); }
-        public void LookAt(Transform target) { LookAt(target.position); }
-        public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position); }
     }
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
         None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezePosition = 14,
         FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezeRotation = 112, FreezeAll = 126
     }
-    public enum ForceMode { Force, Impulse, VelocityChange, Acceleration }
 
     public struct Bounds
     {
@@ -100,11 +99,6 @@ namespace UnityEngine
         public bool useGravity = true;
         public float mass = 1f, drag, angularDrag = 0.05f;
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public void MovePosition(Vector3 p) { transform.position = p; }
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-            velocity += mode == ForceMode.VelocityChange || mode == ForceMode.Impulse ? force / (mode == ForceMode.Impulse ? mass : 1f) : force * Time.fixedDeltaTime / (mode == ForceMode.Force ? mass : 1f);
-        }
         internal bool Moves { get { return !isKinematic && (constraints & RigidbodyConstraints.FreezePosition) != RigidbodyConstraints.FreezePosition; } }
     }
 
