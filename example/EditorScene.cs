@@ -29,27 +29,27 @@ UI Root: UIRoot
       Palette
         SV1: UIScrollView, UIPanel
           Item: CloneItem
-            Sprite: UISprite, SLEF
+            Sprite: UISprite, SLEF, UIButtonMessage
               Shade: UISprite
         SV2: UIScrollView, UIPanel
           Item2: CloneItem
-            Sprite: UISprite, SLEF
+            Sprite: UISprite, SLEF, UIButtonMessage
               Shade: UISprite
         SV3: UIScrollView, UIPanel
           Item3: CloneItem
-            Sprite: UISprite, SLEF
+            Sprite: UISprite, SLEF, UIButtonMessage
               Shade: UISprite
         SV4: UIScrollView, UIPanel
           Item4: CloneItem
-            Sprite: UISprite, SLEF
+            Sprite: UISprite, SLEF, UIButtonMessage
               Shade: UISprite
         SV5: UIScrollView, UIPanel
           Item5: CloneItem
-            Sprite: UISprite, SLEF
+            Sprite: UISprite, SLEF, UIButtonMessage
               Shade: UISprite
         SV6: UIScrollView, UIPanel
           Item6: CloneItem
-            Sprite: UISprite, SLEF
+            Sprite: UISprite, SLEF, UIButtonMessage
               Shade: UISprite
         bgmove: UIDragScrollView
         btnSV1
@@ -62,11 +62,11 @@ UI Root: UIRoot
         SVE: UIScrollView, UIPanel
           Grid
             ItemE
-              Effect: UISprite, OneEffect, SLEF
+              Effect: UISprite, OneEffect, SLEF, UIButtonMessage
         SVT: UIScrollView, UIPanel
           Grid
             ItemT
-              Trigger: UISprite, OneTrigger, SLEF
+              Trigger: UISprite, OneTrigger, SLEF, UIButtonMessage
         bgmovee: UIDragScrollView
         btnSVE
         btnSVT
@@ -122,7 +122,7 @@ UI Root: UIRoot
           InputTtype: UIInput
           InputTvalue: UIInput
         btnESubmit
-      Monster: UISprite, OneMonster, SLEF
+      Monster: UISprite, OneMonster, SLEF, UIButtonMessage
         MonsterID: UILabel
         WeaponID: UILabel
         Index: UILabel
@@ -133,6 +133,9 @@ UI Root: UIRoot
             Label: UILabel
 ");
         SceneKit.Link(root);
+        // A click on a placed piece, effect, trigger or monster chooses it for the set panels.
+        foreach (UIButtonMessage button in root.GetComponentsInChildren<UIButtonMessage>(true))
+            button.functionName = "Onchoose";
         // One pixel of the screen is one unit of the UI, as NGUI's root scale makes it.
         root.transform.Find("Camera").GetComponent<Camera>().orthographicSize = Screen.height / 2f;
         root.SetActive(true);

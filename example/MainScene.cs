@@ -68,7 +68,7 @@ PanelSet
     IconSprite: UISprite, TweenPosition
   Bag: TweenPosition
     btnClose
-    Upgrade
+  Upgrade: TweenPosition
     btnPay1
     btnPay2
     btnPay3

@@ -217,7 +217,7 @@ public class EditorTests : GameTest
         PlayerLoop.Run(3);
         Place("SV1", "1", 100, 100);
         Place("SV1", "50", -200, 50);
-        MapCreateManage.GetInstance().getBodyObj().transform.GetChild(0).SendMessage("Onchoose");
+        MapCreateManage.GetInstance().getBodyObj().transform.GetChild(0).SendMessage("OnClick");
         Type("InputW", "400");
         Press("btnSubmit");
         Press("btnRotate");
@@ -226,7 +226,7 @@ public class EditorTests : GameTest
         Press("btnHide");
         Press("btnCreateMonster");
         GameObject monster = MapCreateManage.GetInstance().getMonsterObj().transform.GetChild(0).gameObject;
-        monster.SendMessage("Onchoose");
+        monster.SendMessage("OnClick");
         Type("InputMID", "101");
         Type("InputWID", "3002");
         Type("InputDef", "5001");

@@ -59,7 +59,12 @@ public class StateTests : MainSceneTest
     public void PayButtonReachesTheUpgradeAchievementShownInTheListAndKeptAcrossARestart()
     {
         Open();
+        // The pay buttons are on the upgrade page, slid in by btnUp and out by btnReturn0.
+        Click("btnUp");
+        PlayerLoop.Run(30);
         Click("btnPay1");
+        Click("btnReturn0");
+        PlayerLoop.Run(30);
         Click("btnAment");
         PlayerLoop.Run(50);
         UILabel row = Find("PanelAchieve").GetComponentsInChildren<UILabel>().First(l => l.name == "AText");
