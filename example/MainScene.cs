@@ -128,7 +128,7 @@ UI Root: UIRoot
           2: UISprite
           3: UISprite
       MonsterGroup: MonsterManage
-        BOSS: UIBOSS, Rigidbody, BoxCollider
+        BOSS: UIBOSS, Rigidbody, BoxCollider, BoxCollider
           Sprite: UISprite
           direction
             Dir: UISprite
@@ -246,7 +246,11 @@ UI Root: UIRoot
         // The project's physics setting: sight rays pass through trigger boxes such as this reach.
         Physics.queriesHitTriggers = false;
         reach.size = new Vector3(120, 120, 300);
-        root.transform.Find("Camera 1/Game/MonsterGroup/BOSS").GetComponent<BoxCollider>().size = new Vector3(60, 60, 300);
+        BoxCollider[] boss = root.transform.Find("Camera 1/Game/MonsterGroup/BOSS").GetComponents<BoxCollider>();
+        boss[0].size = new Vector3(60, 60, 300);
+        // The monster's trigger box, a little wider than its body, meets a door that the body stops at.
+        boss[1].isTrigger = true;
+        boss[1].size = new Vector3(70, 70, 300);
         combat.Camera0 = root.transform.Find("Camera 1").GetComponent<Camera>();
         combat.transform.Find("Control").localPosition = new Vector3(200, 200, 0);
         combat.transform.Find("Control1").localPosition = new Vector3(-200, 200, 0);

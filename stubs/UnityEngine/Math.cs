@@ -134,6 +134,9 @@ namespace UnityEngine
         {
             a %= 360f;
             if (a < 0f) a += 360f;
+            // Float error is rounded off, so a turn of 90 reads back 90, not 89.99999.
+            float whole = (float)Math.Round(a);
+            if (Math.Abs(a - whole) < 0.001f) a = whole;
             return a >= 359.9999f ? 0f : a;
         }
 

@@ -138,13 +138,14 @@ namespace UnityEngine
             }
 
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
+            Dictionary<Collider, Bounds> box = all.ToDictionary(c => c, c => c.bounds);
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
                 {
                     Collider a = all[i], b = all[j];
                     Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
                     if ((ra == null && rb == null) || (ra != null && ra == rb)) continue;
-                    if (Overlap(a, b)) now.Add((a, b));
+                    if (box[a].Intersects(box[b]) && Overlap(a, b)) now.Add((a, b));
                 }
             foreach (var p in now)
             {

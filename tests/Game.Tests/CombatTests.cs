@@ -142,6 +142,18 @@ public class CombatTests : MainSceneTest
     }
 
     [Fact]
+    public void DoorTurnedAQuarterSwingsOpenForThePlayer()
+    {
+        Enter();
+        // A door as the map builds one (wall type 2), hinged below the player's way and turned across it.
+        Game.m_MapManage.MapClone(new Wall { picture = "W_door1_1", position_X = -2200, position_Y = -100, rotate = 90, lenth = 200, weight = 20, wallType = 2 }, 99);
+        Door door = UnityEngine.Object.FindObjectOfType<Door>();
+        Assert.True(Hold(Stick(Vector2.right), () => Role.localPosition.x > -2100));
+        Assert.Equal(-2, door.point);
+        Assert.Empty(PlayerLoop.Exceptions);
+    }
+
+    [Fact]
     public void GrenadeBlastKillsTheMonsterWithinItsReach()
     {
         Enter();
@@ -189,6 +201,19 @@ public class CombatTests : MainSceneTest
         Assert.True(PlayerLoop.RunUntil(() => guard.transform.localPosition.y <= -240, 10));
         Assert.Equal(-200, guard.transform.localPosition.x, 0);
         Assert.Equal(0, guard.Action);
+        Assert.Empty(PlayerLoop.Exceptions);
+    }
+
+    [Fact]
+    public void GuardPushesTheDoorOnItsRouteOpen()
+    {
+        Enter();
+        UIBOSS guard = Boss(1113003);
+        Game.m_MapManage.MapClone(new Wall { picture = "W_door1_1", position_X = -300, position_Y = 0, lenth = 200, weight = 20, wallType = 2 }, 99);
+        Door door = UnityEngine.Object.FindObjectOfType<Door>();
+        Assert.True(PlayerLoop.RunUntil(() => guard.transform.localPosition.y >= 240, 10));
+        Assert.True(PlayerLoop.RunUntil(() => guard.transform.localPosition.y <= -240, 10));
+        Assert.NotEqual(0, door.point);
         Assert.Empty(PlayerLoop.Exceptions);
     }
 
