@@ -249,8 +249,11 @@ UI Root: UIRoot
         BoxCollider[] boss = root.transform.Find("Camera 1/Game/MonsterGroup/BOSS").GetComponents<BoxCollider>();
         boss[0].size = new Vector3(60, 60, 300);
         // The monster's trigger box, a little wider than its body, meets a door that the body stops at.
+        // It lies below the depth of bullets, effects and bodies, so only the tall wall and door boxes
+        // meet it (the dying monster turns off its body box alone).
         boss[1].isTrigger = true;
-        boss[1].size = new Vector3(70, 70, 300);
+        boss[1].center = new Vector3(0, 0, -200);
+        boss[1].size = new Vector3(70, 70, 80);
         combat.Camera0 = root.transform.Find("Camera 1").GetComponent<Camera>();
         combat.transform.Find("Control").localPosition = new Vector3(200, 200, 0);
         combat.transform.Find("Control1").localPosition = new Vector3(-200, 200, 0);
