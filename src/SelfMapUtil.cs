@@ -67,6 +67,7 @@ public class SelfMapUtil  {
 		if(UserGameMapInfo_XML.ContainsKey(id)){
 			UserGameMapInfo_XML.Remove(id);
 			UserGameMapInfo_XML.Add(id,null);
+			PublicXml.XMLUtil.GetInstance().Map_XML.Remove(id);
 			//删除对应的xml档
 			string path1 =  id + "_" + AccountID + ".xml";
 			string path2 =  id + "0_" + AccountID + ".xml";

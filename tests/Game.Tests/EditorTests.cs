@@ -160,14 +160,22 @@ public class EditorTests : GameTest
     public void DeletedSlotLosesItsMapAndChapterFiles()
     {
         Open(7, 2);
+        Take("BtnThing");
+        Click("MapUIObj", "BtnOK");
         Save("Lake");
         string map = Path.Combine(Application.persistentDataPath, "xml", "2_7.xml"), chapter = Path.Combine(Application.persistentDataPath, "xml", "20_7.xml");
         Assert.True(File.Exists(map) && File.Exists(chapter));
+        PlayerLoop.Reset();
+        Open(7, 2);
 
         SelfMapUtil.GetInstance().delUserGameMapInfo(2);
         Assert.False(File.Exists(map) || File.Exists(chapter));
         Assert.Null(SelfMapUtil.GetInstance().getUserGameMapInfo()[2]);
         Assert.DoesNotContain("Lake", File.ReadAllText(Path.Combine(Application.persistentDataPath, "UserGameMapInfo_7.xml")));
+        // The slot opened again holds a new map, not the deleted one.
+        PlayerLoop.Reset();
+        Open(7, 2);
+        Assert.DoesNotContain("Wall_3", Design());
     }
 
     [Fact]
