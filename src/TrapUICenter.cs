@@ -378,6 +378,7 @@ public class TrapUICenter : MonoBehaviour
             trapEClone.IntervalTime = t.IntervalTime;
             trapEClone.keepTime = t.keepTime;
             trapEClone.openType = t.openType;
+            trapEClone.rotate = t.rotate;
             trapEClone.RelationObj = null;
             // The saved ControlId is kept as EId, so links below match saved ids, not list
             // positions.

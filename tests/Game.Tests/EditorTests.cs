@@ -114,6 +114,7 @@ public class EditorTests : GameTest
         In("TrapUIObj", "ItemBg_0").GetComponentInChildren<TrapEClone>().gameObject.SendMessage("OnClick");
         Drag(TrapUICenter.GetInstance().mCurSetObj, 200, -400);
         Click("TrapUIObj", "BtnRight");
+        Click("TrapUIObj", "BtnRotate");
         Click("TrapUIObj", "BtnOK");
         Back("TrapUIObj");
         string placed = Design();
@@ -127,6 +128,12 @@ public class EditorTests : GameTest
         Assert.Contains("monster 1 132 3001 2", placed);
         Assert.Matches(@"trigger 1 \(.+\) 1\neffect 1 1000 ", placed);
         Assert.Equal("Hill", SelfMapUtil.GetInstance().getUserGameMapInfo()[1].mapName);
+        // The reloaded effect turns on from its saved 90.
+        Click("Main", "BtnTrap");
+        PlayerLoop.Run(1);
+        DesignAreaCenter.GetInstance().mEffectObj.transform.GetChild(0).SendMessage("OnClick");
+        Click("TrapUIObj", "BtnRotate");
+        Assert.EndsWith(" 180", Design());
         Click("Main", "BtnQuit");
         Click("QuitTips", "BtnYES");
         Assert.Equal("test", Application.loadedLevelName);
