@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Linq;
 
 public class UIManager : MonoBehaviour {
 	/// <summary>
@@ -1261,9 +1262,9 @@ public class UIManager : MonoBehaviour {
 			// New monsters start at the container's origin.
 			obj.transform.localPosition = Vector3.zero;
 			mMonsterList.Add(obj);
-			// The index is the list length after adding, so the first monster gets 1. After
-			// deletions an index can repeat an existing one.
-			obj.GetComponent<OneMonster>().index = mMonsterList.Count;
+			// The index is one past the highest any monster has, so the first monster gets 1 and
+			// none repeats after deletions.
+			obj.GetComponent<OneMonster>().index = mMonsterList.Max(m => m.GetComponent<OneMonster>().index) + 1;
 			obj.GetComponent<OneMonster>().refresh();
 		}else if(go.name == "btnShade" && tager != null){
 			// Toggles every child named "Shade" and keeps it one depth below its owner, so it is

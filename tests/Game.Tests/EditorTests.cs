@@ -245,6 +245,7 @@ public class EditorTests : GameTest
         Type("InputMID", "101");
         Type("InputWID", "3002");
         Type("InputDef", "5001");
+        Type("InputID", "2");
         Press("btnMSubmit");
         Drag(monster, 150, -100);
         Press("btnHide");
@@ -264,8 +265,12 @@ public class EditorTests : GameTest
         Press("btnLoad");
         Assert.Equal(laidOut, Level());
         Assert.Contains("Wall_0 W_wall1_1 (-266.8, 66.7, 0.0) 400x120 90", laidOut);
-        Assert.Contains("monster 1 101 3002 5001/0 ", laidOut);
+        Assert.Contains("monster 2 101 3002 5001/0 ", laidOut);
         Assert.Contains("DefenceID=\"5001\"", File.ReadAllText(Path.Combine(data, "xml", "90010.xml")));
+        // Monster 2 stands alone, as after deleting monster 1: a new monster takes another id.
+        Press("btnHide");
+        Press("btnCreateMonster");
+        Assert.Equal(2, UIManager.GetInstance().getAllMonsterList().Select(m => m.ID).Distinct().Count());
         Assert.Empty(PlayerLoop.Exceptions);
     }
 }
