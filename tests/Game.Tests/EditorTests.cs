@@ -114,6 +114,7 @@ public class EditorTests : GameTest
         In("TrapUIObj", "ItemBg_0").GetComponentInChildren<TrapEClone>().gameObject.SendMessage("OnClick");
         Drag(TrapUICenter.GetInstance().mCurSetObj, 200, -400);
         Click("TrapUIObj", "BtnRight");
+        Click("TrapUIObj", "BtnRotate");
         Click("TrapUIObj", "BtnOK");
         Back("TrapUIObj");
         string placed = Design();
@@ -127,6 +128,12 @@ public class EditorTests : GameTest
         Assert.Contains("monster 1 132 3001 2", placed);
         Assert.Matches(@"trigger 1 \(.+\) 1\neffect 1 1000 ", placed);
         Assert.Equal("Hill", SelfMapUtil.GetInstance().getUserGameMapInfo()[1].mapName);
+        // The reloaded effect turns on from its saved 90.
+        Click("Main", "BtnTrap");
+        PlayerLoop.Run(1);
+        DesignAreaCenter.GetInstance().mEffectObj.transform.GetChild(0).SendMessage("OnClick");
+        Click("TrapUIObj", "BtnRotate");
+        Assert.EndsWith(" 180", Design());
         Click("Main", "BtnQuit");
         Click("QuitTips", "BtnYES");
         Assert.Equal("test", Application.loadedLevelName);
@@ -160,14 +167,22 @@ public class EditorTests : GameTest
     public void DeletedSlotLosesItsMapAndChapterFiles()
     {
         Open(7, 2);
+        Take("BtnThing");
+        Click("MapUIObj", "BtnOK");
         Save("Lake");
         string map = Path.Combine(Application.persistentDataPath, "xml", "2_7.xml"), chapter = Path.Combine(Application.persistentDataPath, "xml", "20_7.xml");
         Assert.True(File.Exists(map) && File.Exists(chapter));
+        PlayerLoop.Reset();
+        Open(7, 2);
 
         SelfMapUtil.GetInstance().delUserGameMapInfo(2);
         Assert.False(File.Exists(map) || File.Exists(chapter));
         Assert.Null(SelfMapUtil.GetInstance().getUserGameMapInfo()[2]);
         Assert.DoesNotContain("Lake", File.ReadAllText(Path.Combine(Application.persistentDataPath, "UserGameMapInfo_7.xml")));
+        // The slot opened again holds a new map, not the deleted one.
+        PlayerLoop.Reset();
+        Open(7, 2);
+        Assert.DoesNotContain("Wall_3", Design());
     }
 
     [Fact]
@@ -230,6 +245,7 @@ public class EditorTests : GameTest
         Type("InputMID", "101");
         Type("InputWID", "3002");
         Type("InputDef", "5001");
+        Type("InputID", "2");
         Press("btnMSubmit");
         Drag(monster, 150, -100);
         Press("btnHide");
@@ -249,8 +265,12 @@ public class EditorTests : GameTest
         Press("btnLoad");
         Assert.Equal(laidOut, Level());
         Assert.Contains("Wall_0 W_wall1_1 (-266.8, 66.7, 0.0) 400x120 90", laidOut);
-        Assert.Contains("monster 1 101 3002 5001/0 ", laidOut);
+        Assert.Contains("monster 2 101 3002 5001/0 ", laidOut);
         Assert.Contains("DefenceID=\"5001\"", File.ReadAllText(Path.Combine(data, "xml", "90010.xml")));
+        // Monster 2 stands alone, as after deleting monster 1: a new monster takes another id.
+        Press("btnHide");
+        Press("btnCreateMonster");
+        Assert.Equal(2, UIManager.GetInstance().getAllMonsterList().Select(m => m.ID).Distinct().Count());
         Assert.Empty(PlayerLoop.Exceptions);
     }
 }
