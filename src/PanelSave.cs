@@ -145,13 +145,13 @@ public class PanelSave : MonoBehaviour {
     }
 
     /// <summary>
-    /// Does nothing unless logout was asked for. ShouldLogout is never reset here, so after a
-    /// logout request a later successful upload also logs out.
+    /// Does nothing unless logout was asked for; the request is used up here.
     /// </summary>
     void Logout() {
         if (!ShouldLogout) {
             return;
         }
+        ShouldLogout = false;
         SetupUtil.GetInstance().ClearAllData();
         SceneManage.GetInstance().CloseScene("PanelSet");
         SceneManage.GetInstance().CloseScene("PanelSave");
@@ -176,6 +176,7 @@ public class PanelSave : MonoBehaviour {
             Logout();
         } else {
             SceneManage.GetInstance().m_UIPanelCombat.ShowText(HRLanguageManager.GetTextByKey("Save2"), 0);
+            ShouldLogout = false;
         }
         canClick = true;
         SceneManage.GetInstance().m_UIPanelCombat.CloseLoading();

@@ -189,6 +189,14 @@ public class AccountTests : OnlineTest
 
         LogIn(account, "pw1");
         Assert.True(Wait(() => Shown("LoginTips1")));
+        Answer("BackLabelYES");
+        Assert.True(Wait(() => Find("LoadingNext") != null));
+        Click("Loading");
+        Assert.True(Wait(() => Find("PanelSet") != null && SceneManage.GetInstance().LoadOver));
+        Click("btnSave");
+        In("PanelSave", "btnUp").SendMessage("OnClick");
+        Assert.True(Wait(() => Shown("Save1")));
+        Assert.Equal((account, true), (PlayerPrefs.GetString("SaveAccount"), Find("PanelSave") != null));
         Assert.Empty(PlayerLoop.Exceptions);
     }
 
