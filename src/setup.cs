@@ -162,8 +162,8 @@ public class SetupUtil{
 	}
 	
 	/// <summary>
-	/// When there are several child elements, the last one wins. The stored language is always
-	/// replaced by the current HRLanguageManager language whenever that is Chinese or English.
+	/// When there are several child elements, the last one wins. The stored language is then
+	/// applied through SetLanguage.
 	/// </summary>
 	private void loading_prop_xml(string path){
 		setupinfo = new setup();
@@ -198,15 +198,10 @@ public class SetupUtil{
 						info.language = int.Parse(xa.Value.Trim());
 					}
 				}
-				if(HRLanguageManager.GetInstance().Language == HRLanguageManager.WINLANGUAGE.Chinese){
-					info.language = 1;
-				}
-				if(HRLanguageManager.GetInstance().Language == HRLanguageManager.WINLANGUAGE.English){
-					info.language = 0;
-				}
 				setupinfo = info;
 			}
 		}
+		SetLanguage();
 	}
 	
 	private void write_prop_xml(string path){

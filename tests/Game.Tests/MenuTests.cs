@@ -69,6 +69,7 @@ public class MenuTests : PlayTest
     public void SettingsAreSavedAndReadBackOnTheNextStart()
     {
         Begin();
+        Click("btnLanguage");
         Click("btnSound");
         Click("btnEffect");
         Click("btnType3");
@@ -76,8 +77,10 @@ public class MenuTests : PlayTest
         Assert.Equal(new[] { "hell_act", "sound", "effects" }, new[] { Sprite("btnType3"), Sprite("btnSound"), Sprite("btnEffect") });
 
         PlayerLoop.Reset();
+        typeof(SetupUtil).GetField("mInstance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         MainScene.Build();
         Begin();
+        Assert.Equal(("On", 0), (HRLanguageManager.GetTextByKey("TEXT84"), SetupUtil.GetInstance().getSetUpInfo().language));
         Assert.Equal(2, ServerManage.difficulty);
         Assert.Equal(1, ServerManage.play.role.FullBlood);
         Assert.Equal(new[] { "hell_act", "sound", "effects" }, new[] { Sprite("btnType3"), Sprite("btnSound"), Sprite("btnEffect") });
