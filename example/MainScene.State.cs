@@ -58,19 +58,19 @@ PanelBag
       Sprite: UISprite
     Role2: BagItem
       Sprite: UISprite
-    BtnBag1: UISprite
-    BtnBag2: UISprite
-    BtnBag3: UISprite
-    BtnBag4: UISprite
-    Bags
-      Bag0: BagItem
-        Sprite: UISprite
-      Bag1: BagItem
-        Sprite: UISprite
-      Bag2: BagItem
-        Sprite: UISprite
-      Bag3: BagItem
-        Sprite: UISprite
+  BtnBag1: UISprite
+  BtnBag2: UISprite
+  BtnBag3: UISprite
+  BtnBag4: UISprite
+  Bags
+    Bag0: BagItem
+      Sprite: UISprite
+    Bag1: BagItem
+      Sprite: UISprite
+    Bag2: BagItem
+      Sprite: UISprite
+    Bag3: BagItem
+      Sprite: UISprite
   ShopArea
     Shop_1: UISprite
     Shop_2: UISprite

@@ -128,6 +128,8 @@ public class PanelBag : MonoBehaviour {
 		UIEventListener.Get(mBtnShop4.gameObject).onClick = ClickBtn;
 
 		UIEventListener.Get(mBtnClose.gameObject).onClick = ClickBtn;
+		UIEventListener.Get(mBtnRole.gameObject).onClick = ClickBtn;
+		UIEventListener.Get(mBtnShop.gameObject).onClick = ClickBtn;
 		UIEventListener.Get(mBtnUse.gameObject).onClick = ClickBtn;
 
 		ChangeShopPage(0);
@@ -157,12 +159,14 @@ public class PanelBag : MonoBehaviour {
 
 			SceneManage.GetInstance ().OpenScene("PanelBag",gameObject.transform);
 			InitData();
-			initDate();
 			if(type == 0){
-				mShopArea.SetActive(true);
+				mRoleArea.SetActive(true);
+				mShopArea.SetActive(false);
 			}else if(type == 1){
+				mRoleArea.SetActive(false);
 				mShopArea.SetActive(true);
 			}
+			initDate();
 
 		} else {
 			HRMusicManager.GetInstance().PlayVoice("Cancel");
@@ -444,6 +448,7 @@ public class PanelBag : MonoBehaviour {
 				Debug.Log("出售 -- "+p.ID);
 				HRMusicManager.GetInstance().PlayVoice("Sell");
 				PropUtil.GetInstance().delProp(p);
+				PropUtil.GetInstance().changeGold(tager.GetComponent<BagItem>().curCom.number);
 				CloseShow();
 				tager = null;
 				break;
@@ -534,10 +539,11 @@ public class PanelBag : MonoBehaviour {
 				break;
 			case 3:
 				HRMusicManager.GetInstance().PlayVoice("Click");
+				bool weapon = PropUtil.GetInstance().isWeapon(p.modelID);
 				PropUtil.GetInstance().changeProptoBG(p);
 				CloseShow();
 				tager = null;
-				if(PropUtil.GetInstance().isWeapon(p.modelID)) {
+				if(weapon) {
 					SceneManage.GetInstance().m_UIPanelCombat.m_UIRole.PickWeapon(p);
 				} 
 				break;

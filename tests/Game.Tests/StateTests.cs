@@ -135,14 +135,22 @@ public class StateTests : MainSceneTest
         Click("BtnUse");
         Assert.Equal(0, ServerManage.play.gold);
         Assert.Equal(5001, ServerManage.play.propD.modelID);
+        Click("BtnRole");
         Press("PanelBag", "RoleArea/Role1");
         Click("BtnUse");
-        Assert.Equal(0, ServerManage.play.propD.modelID);
-        Assert.Equal("Sprite1", Find("PanelBag").transform.Find("RoleArea/Bags/Bag0/Sprite").GetComponent<UISprite>().spriteName);
-        Press("PanelBag", "RoleArea/Bags/Bag0");
+        Assert.Equal((0, 3000), (ServerManage.play.propD.modelID, ServerManage.play.propA.modelID));
+        Assert.Equal("Sprite1", Find("PanelBag").transform.Find("Bags/Bag0/Sprite").GetComponent<UISprite>().spriteName);
+        Press("PanelBag", "Bags/Bag0");
         Click("BtnUse");
         Assert.Equal(5001, ServerManage.play.propD.modelID);
         Assert.Empty(PropUtil.GetInstance().getProp());
+        Press("PanelBag", "RoleArea/Role1");
+        Click("BtnUse");
+        Click("BtnShop");
+        Press("PanelBag", "Bags/Bag0");
+        Click("BtnUse");
+        Assert.Empty(PropUtil.GetInstance().getProp());
+        Assert.Equal(10, ServerManage.play.gold);
         Click("BtnClose");
         Assert.Empty(PlayerLoop.Exceptions);
     }
