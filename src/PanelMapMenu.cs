@@ -49,7 +49,7 @@ public class PanelMapMenu : MonoBehaviour {
     public GameObject Tabel;   //界面根物体
     public GameObject Logo;    //LOGO
     public GameObject BtnFind; //搜索按钮
-    public GameObject InputFind;    //填写ID
+    public GameObject InputFind;    //填写作者
     public UISprite Btn1;      //创建按钮
     public UISprite Btn2;      //网络按钮
     public UISprite Btn3;      //历史按钮

@@ -25,6 +25,11 @@ public class MapShareTests : OnlineTest
         Transform row = NetworkList().First(r => Text(r, "MapName") == "Hill@" + account);
         Assert.Equal("0", Text(row, "MapScore"));
         Assert.Equal("0", Text(row, "MapContent"));
+
+        Assert.Equal("作者", In("PanelMapMenu", "InputFind").GetComponent<UIInput>().defaultText);
+        Type("InputFind", account);
+        In("PanelMapMenu", "BtnFind").SendMessage("OnClick");
+        Assert.True(Wait(() => Rows().Select(r => Text(r, "MapName")).SequenceEqual(new[] { "Hill@" + account })));
         Assert.Empty(PlayerLoop.Exceptions);
     }
 
