@@ -257,6 +257,8 @@ UI Root: UIRoot
         combat.Camera0 = root.transform.Find("Camera 1").GetComponent<Camera>();
         combat.transform.Find("Control").localPosition = new Vector3(200, 200, 0);
         combat.transform.Find("Control1").localPosition = new Vector3(-200, 200, 0);
+        // NGUI's UIRoot scale for a 720-high screen: one pixel is one unit of the UI, the camera's size 1.
+        root.transform.localScale = Vector3.one * 2f / root.GetComponent<UIRoot>().activeHeight;
         root.SetActive(true);
         return root;
     }

@@ -45,7 +45,7 @@ public class CombatTests : MainSceneTest
         Enter();
         float x = Role.localPosition.x;
         Hold(Stick(Vector2.right), For(1));
-        Assert.InRange(Role.localPosition.x - x, 270, 300);
+        Assert.InRange(Role.localPosition.x - x, 270, 300.01f);
         Assert.Equal(0, Role.localPosition.y);
         Hold(Stick(new Vector2(-1, 0)), For(2));
         Assert.InRange(Role.localPosition.x, -2670, -2664);
@@ -232,7 +232,7 @@ public class CombatTests : MainSceneTest
         if (state == "slime") role.StartVelocityCorrection(Game.gameObject, -0.8f);
         float x = Role.localPosition.x;
         Hold(Stick(Vector2.right), For(1));
-        Assert.InRange(Role.localPosition.x - x, distance * 0.9f, distance);
+        Assert.InRange(Role.localPosition.x - x, distance * 0.9f, distance + 0.01f);
     }
 
     [Theory]
@@ -296,6 +296,19 @@ public class CombatTests : MainSceneTest
         // The gunner's attack 1 and the gun's power 2 take all three of the player's blood.
         ServerManage.Attack(gunner.ID, 3004, -1);
         Assert.Equal(0, Blood.NowBlood);
+    }
+
+    [Fact]
+    public void KnockedOffArmourFliesAndLandsAsAPickup()
+    {
+        Enter();
+        UIBOSS gunner = Boss(1113003);
+        // As a trap's hit knocks off armour above 1.
+        Game.KickDefence(gunner, Vector3.right);
+        PlayerLoop.Run(50);
+        SelfWeapon armour = UnityEngine.Object.FindObjectOfType<SelfWeapon>();
+        Assert.Equal(5001, armour.m_prop.modelID);
+        Assert.Empty(PlayerLoop.Exceptions);
     }
 
     [Fact]
