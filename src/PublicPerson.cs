@@ -85,7 +85,10 @@ public class PublicPerson : MonoBehaviour
         obj.transform.position = transform.position;
         obj.transform.localEulerAngles = new Vector3(0, 0, Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg);
         obj.name = "Bullet";
-        GameObject sp = obj.GetComponentInChildren<UISprite>().gameObject;
+        // The bullet's own object holds the box, with the sprite under it (BoomEffect goes on the sprite).
+        GameObject sp = new GameObject("Sprite");
+        sp.transform.SetParent(obj.transform, false);
+        obj.GetComponentInChildren<UISprite>().transform.SetParent(sp.transform, false);
         sp.AddComponent<BoxCollider>().size = new Vector3(weapon.width, weapon.Height, 5);
         Bullet bullet = sp.AddComponent<Bullet>();
         bullet.m_Weapon = weapon;

@@ -163,12 +163,14 @@ public class CombatTests : MainSceneTest
         combat.ThrowAndPick();
         NGUITools.SetActive(combat.Control1, true);
         UIBOSS boss = Boss(1113002);
+        int gold = ServerManage.play.gold;
         Hold(Stick(new Vector2(0, -1)), () => Role.localPosition.y <= -120);
         Hold(Stick(Vector2.right), () => Role.localPosition.x >= -1100);
         // Thrown 320 (its reach) toward a point 180 below the monster, out of the monster's sight.
         Hold(AttackStick(new Vector3(-850, 80, 0) - Role.localPosition), For(0.1f));
         Assert.True(PlayerLoop.RunUntil(() => !boss.live, 5));
-        Assert.Equal(3, Blood.NowBlood);
+        PlayerLoop.Run(10);
+        Assert.Equal((3, gold + 1), (Blood.NowBlood, ServerManage.play.gold));
         Assert.Empty(PlayerLoop.Exceptions);
     }
 
