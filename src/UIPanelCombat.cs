@@ -1374,10 +1374,7 @@ public class UIPanelCombat : MonoBehaviour
                     RaycastHit hitInfo = hitInfos[j];
                     if (hitInfo.transform.gameObject.name.Contains("Wall") || hitInfo.transform.gameObject.name.Contains("BOSS"))
                     {
-                        // The nearest-hit slot is only seeded when the matching hit is the first
-                        // element. If the first element is not a wall or boss,
-                        // raycastHit.transform stays null and later hits never replace it.
-                        if (j == 0)
+                        if (raycastHit.transform == null)
                         {
                             raycastHit = hitInfo;
                         }

@@ -142,6 +142,20 @@ public class CombatTests : MainSceneTest
     }
 
     [Fact]
+    public void AimLineStopsAtTheNearestWallWhateverTheRayMeetsFirst()
+    {
+        Enter();
+        Game.GetWeapon();
+        NGUITools.SetActive(Game.m_UIPanelCombat.Control1, true);
+        // A ray meets boxes oldest first: with the right wall built again, the exit before it is the first hit.
+        UnityEngine.Object.DestroyImmediate(Find("mWall_3"));
+        Game.m_MapManage.MapClone(new Wall { picture = "W_stone_1", position_X = 725, position_Y = 0, lenth = 50, weight = 1000 }, 3);
+        Role.localPosition = new Vector3(100, 0, -150);
+        Hold(AttackStick(Vector2.right), For(0.1f));
+        Assert.InRange(Game.m_UIRole.Find.width, 580, 600);
+    }
+
+    [Fact]
     public void DoorTurnedAQuarterSwingsOpenForThePlayer()
     {
         Enter();
