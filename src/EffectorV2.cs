@@ -451,8 +451,9 @@ public class EffectorControl : MonoBehaviour {
 
                 E1.gameObject.GetComponent<BoxCollider>().enabled = true;
 
-                // Unlike the other reuse branches, 1005 is re-enabled here without calling play.
                 EffectSelf = E1.gameObject.transform.parent.gameObject;
+
+                E1.play();
 
             }
             else

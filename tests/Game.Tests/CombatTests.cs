@@ -252,20 +252,25 @@ public class CombatTests : MainSceneTest
     }
 
     [Theory]
-    [InlineData(1001, 2.5f, 1)]
-    [InlineData(1002, 2f, 3)]
-    [InlineData(1003, 3f, 3)]
-    [InlineData(1005, 2f, 3)]
-    public void TrapAtThePlayersFeetHoldsItsBuffUntilItsTimeRunsOut(int effect, float keepTime, int blood)
+    [InlineData(1001, 2.5f, 1, 1)]
+    [InlineData(1002, 2f, 3, 1)]
+    [InlineData(1003, 3f, 3, 1)]
+    [InlineData(1005, 2f, 3, 2)]
+    public void TrapAtThePlayersFeetHoldsItsBuffUntilItsTimeRunsOut(int effect, float keepTime, int blood, int opened)
     {
         Enter();
         BUFF buff = Game.m_UIRole.m_BUFF;
         Func<bool> on = () => effect == 1001 ? buff.dicpoisoning.Count > 0 : effect == 1002 ? buff.Imprisonment == 1 : effect == 1003 ? buff.frozen == 1 : buff.VelocityCorrection < 0;
-        Game.m_MonsterManage.EffectorControlClone(new EControl { ControlId = 9, EffectId = effect, EPos = Role.localPosition, openType = 1, keepTime = keepTime, durable = 1, imgname = "trap" });
-        Assert.True(PlayerLoop.RunUntil(on, 5));
-        float start = Time.time;
-        Assert.True(PlayerLoop.RunUntil(() => !on(), 5));
-        Assert.Equal(keepTime, Time.time - start, 0.1f);
+        // Opened again, the emitter shows the effect it made before, which runs out as the first did.
+        for (int i = 0; i < opened; i++)
+        {
+            PlayerLoop.Run(1);
+            Game.m_MonsterManage.EffectorControlClone(new EControl { ControlId = 9, EffectId = effect, EPos = Role.localPosition, openType = 1, keepTime = keepTime, durable = 1, imgname = "trap" });
+            Assert.True(PlayerLoop.RunUntil(on, 5));
+            float start = Time.time;
+            Assert.True(PlayerLoop.RunUntil(() => !on(), 5));
+            Assert.Equal(keepTime, Time.time - start, 0.1f);
+        }
         Assert.Equal(blood, Blood.NowBlood);
         Assert.Empty(PlayerLoop.Exceptions);
     }
