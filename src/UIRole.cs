@@ -304,11 +304,9 @@ public class UIRole : PublicPerson
                 // The copy is handed to SceneManage.listDestory for later removal.
                 SceneManage.GetInstance().listDestory.Add(gameObject);
             }
-            // Updated only on a hit, so a heal leaves lastblood below NowBlood until the next
-            // drop.
-            this.lastblood = ServerManage.play.role.NowBlood;
             base.StartCoroutine(this.PlayRed());
         }
+        this.lastblood = ServerManage.play.role.NowBlood;
         // Death: health is clamped to 0, the collider turns off, the dead picture (role picture +
         // "dead") is shown at depth 7 and the cloth is scaled almost to nothing instead of hidden.
         if (ServerManage.play.role.NowBlood <= 0)
