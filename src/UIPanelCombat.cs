@@ -610,9 +610,9 @@ public class UIPanelCombat : MonoBehaviour
 	/// </summary>
 	public void OnClickedbtn3(UnityEngine.GameObject obj)
 	{
-		ShowText(HRLanguageManager.GetTextByKey("TEXT45"), 0);
 		if (ServerManage.play.gold >= 500)
 		{
+			ShowText(HRLanguageManager.GetTextByKey("TEXT45"), 0);
 			death = false;
 			ServerManage.reLife();
 			m_UIRole.wudiTime = 1f;

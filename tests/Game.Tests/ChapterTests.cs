@@ -136,6 +136,24 @@ public class ChapterTests : PlayTest
     }
 
     [Fact]
+    public void PaidReviveTakes500GoldAndTheNextHitHurtsAgain()
+    {
+        Begin();
+        Play();
+        StepOn(600, 0, 20010);
+        for (int i = 0; i < 3; i++) ServerManage.Attack2(1, -1, false);
+        Assert.True(PlayerLoop.RunUntil(() => Find("btn3") != null, 10));
+        Click("btn3");
+        Assert.DoesNotContain(HRLanguageManager.GetTextByKey("TEXT45"), Object.FindObjectsOfType<UILabel>().Select(l => l.text));
+        PropUtil.GetInstance().changeGold(500);
+        Click("btn3");
+        int splashes = Scene.listDestory.Count;
+        ServerManage.Attack2(1, -1, false);
+        Assert.Equal((2, splashes + 1), (ServerManage.play.role.NowBlood, Scene.listDestory.Count));
+        Assert.Empty(PlayerLoop.Exceptions);
+    }
+
+    [Fact]
     public void EachDifficultyKeepsItsOwnPlayerTasksNpcsAndBag()
     {
         Begin();
