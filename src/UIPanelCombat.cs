@@ -2031,7 +2031,7 @@ public class UIPanelCombat : MonoBehaviour
 				else
 				{
 					// Any other negative-ID object is an NPC whose NPC id is in vlaue. The last
-					// matching task wins. With no task it opens the default talk by modelID.
+					// matching task wins. With no task it opens the NPC's own talk, by vlaue too.
 					int taskID = 0;
 					List<PublicXml.Task> task = TaskUtil.GetInstance().getTask();
 					for (int i = 0; i < task.Count; i++)
@@ -2045,7 +2045,7 @@ public class UIPanelCombat : MonoBehaviour
 					}
 					if (taskID == 0)
 					{
-						SceneManage.GetInstance().m_TalkUI.OpenTalk(taskID, Getp.modelID);
+						SceneManage.GetInstance().m_TalkUI.OpenTalk(taskID, Getp.vlaue);
 					}
 					else
 					{

@@ -22,7 +22,7 @@ public class ChapterTests : PlayTest
         Scene.m_Role.transform.localPosition = m.localPosition + new Vector3(-80, 0, 0);
         Assert.True(PlayerLoop.RunUntil(() => Scene.m_UIPanelCombat.Getp != null && Scene.m_UIPanelCombat.Getp.vlaue == npc, 5));
         Scene.m_UIPanelCombat.ThrowAndPick();
-        Assert.True(PlayerLoop.RunUntil(() => Find("SpriteBackOK") != null, 10));
+        Assert.True(PlayerLoop.RunUntil(() => Find("SpriteBackOK") != null || At("UITalk/UI1/Left/BtnClose") != null, 10));
         return At("UITalk/UI1/PanelShow/Item").GetComponentsInChildren<SelfTalk>().Select(t => t.LabelContent.text).ToArray();
     }
 
@@ -119,6 +119,10 @@ public class ChapterTests : PlayTest
         Click("SpriteBackOK");
         Assert.Equal(new[] { 910012 }, Tasks());
         Assert.Equal(gold + 10, ServerManage.play.gold);
+        // With no task left the elder says his own line.
+        TaskUtil.GetInstance().FinishTask(910012);
+        Assert.True(PlayerLoop.RunUntil(() => At("UITalk/UI1") == null, 5));
+        Assert.Equal(new[] { "今天天气不错。" }, TalkTo(2001001));
         Assert.Empty(PlayerLoop.Exceptions);
     }
 
