@@ -41,6 +41,7 @@ public class PublicPerson : MonoBehaviour
     /// <summary>
     /// Moves along point at the role's Speed (local units a second), scaled by the weapon's
     /// movespeed and both velocity corrections; stands still while frozen, in a web or at game over.
+    /// The player's footsteps play while moving (the swamp loop when slowed) and stop standing.
     /// A poisoned fighter loses 1 blood a second, armour ignored.
     /// </summary>
     void FixedUpdate()
@@ -52,6 +53,14 @@ public class PublicPerson : MonoBehaviour
             v = point.normalized * role.Speed * (1 + m_Weapon.movespeed) * (1 + m_BUFF.VelocityCorrection) * (1 + m_BUFF.VelocityCorrection2) * transform.lossyScale.x;
         }
         body0.velocity = v;
+        if (id == -1 && v != Vector3.zero)
+        {
+            HRMusicManager.GetInstance().WalkMusic(m_BUFF.VelocityCorrection);
+        }
+        else if (id == -1)
+        {
+            HRMusicManager.GetInstance().StopWalkMusic();
+        }
         if (m_BUFF.dicpoisoning.Count > 0)
         {
             m_BUFF.poisoning += Time.fixedDeltaTime;

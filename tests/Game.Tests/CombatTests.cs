@@ -234,11 +234,11 @@ public class CombatTests : MainSceneTest
     }
 
     [Theory]
-    [InlineData("frozen", 0)]
-    [InlineData("web", 0)]
-    [InlineData("game over", 0)]
-    [InlineData("slime", 60)]
-    public void FrozenInAWebOrAtGameOverThePlayerStandsAndInSlimeWalksAFifth(string state, float distance)
+    [InlineData("frozen", 0, null)]
+    [InlineData("web", 0, null)]
+    [InlineData("game over", 0, null)]
+    [InlineData("slime", 60, "Walk2")]
+    public void FrozenInAWebOrAtGameOverThePlayerStandsAndInSlimeWalksAFifth(string state, float distance, string steps)
     {
         Enter();
         UIRole role = Game.m_UIRole;
@@ -247,8 +247,15 @@ public class CombatTests : MainSceneTest
         if (state == "game over") Game.GameOver = true;
         if (state == "slime") role.StartVelocityCorrection(Game.gameObject, -0.8f);
         float x = Role.localPosition.x;
-        Hold(Stick(Vector2.right), For(1));
+        // The footsteps heard while the stick is held, silent once the player stands.
+        AudioSource[] walk = GameObject.Find("UI Root/Audio").GetComponentsInChildren<AudioSource>().Where(a => a.name.StartsWith("Walk")).ToArray();
+        string heard = null;
+        Func<bool> second = For(1);
+        Hold(Stick(Vector2.right), () => { heard ??= walk.FirstOrDefault(a => a.isPlaying)?.name; return second(); });
         Assert.InRange(Role.localPosition.x - x, distance * 0.9f, distance);
+        Assert.Equal(steps, heard);
+        PlayerLoop.Run(2);
+        Assert.DoesNotContain(walk, a => a.isPlaying);
     }
 
     [Theory]
