@@ -610,9 +610,9 @@ public class UIPanelCombat : MonoBehaviour
 	/// </summary>
 	public void OnClickedbtn3(UnityEngine.GameObject obj)
 	{
-		ShowText(HRLanguageManager.GetTextByKey("TEXT45"), 0);
 		if (ServerManage.play.gold >= 500)
 		{
+			ShowText(HRLanguageManager.GetTextByKey("TEXT45"), 0);
 			death = false;
 			ServerManage.reLife();
 			m_UIRole.wudiTime = 1f;
@@ -1374,10 +1374,7 @@ public class UIPanelCombat : MonoBehaviour
                     RaycastHit hitInfo = hitInfos[j];
                     if (hitInfo.transform.gameObject.name.Contains("Wall") || hitInfo.transform.gameObject.name.Contains("BOSS"))
                     {
-                        // The nearest-hit slot is only seeded when the matching hit is the first
-                        // element. If the first element is not a wall or boss,
-                        // raycastHit.transform stays null and later hits never replace it.
-                        if (j == 0)
+                        if (raycastHit.transform == null)
                         {
                             raycastHit = hitInfo;
                         }
@@ -2034,7 +2031,7 @@ public class UIPanelCombat : MonoBehaviour
 				else
 				{
 					// Any other negative-ID object is an NPC whose NPC id is in vlaue. The last
-					// matching task wins. With no task it opens the default talk by modelID.
+					// matching task wins. With no task it opens the NPC's own talk, by vlaue too.
 					int taskID = 0;
 					List<PublicXml.Task> task = TaskUtil.GetInstance().getTask();
 					for (int i = 0; i < task.Count; i++)
@@ -2048,7 +2045,7 @@ public class UIPanelCombat : MonoBehaviour
 					}
 					if (taskID == 0)
 					{
-						SceneManage.GetInstance().m_TalkUI.OpenTalk(taskID, Getp.modelID);
+						SceneManage.GetInstance().m_TalkUI.OpenTalk(taskID, Getp.vlaue);
 					}
 					else
 					{

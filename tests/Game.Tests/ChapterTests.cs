@@ -22,7 +22,7 @@ public class ChapterTests : PlayTest
         Scene.m_Role.transform.localPosition = m.localPosition + new Vector3(-80, 0, 0);
         Assert.True(PlayerLoop.RunUntil(() => Scene.m_UIPanelCombat.Getp != null && Scene.m_UIPanelCombat.Getp.vlaue == npc, 5));
         Scene.m_UIPanelCombat.ThrowAndPick();
-        Assert.True(PlayerLoop.RunUntil(() => Find("SpriteBackOK") != null, 10));
+        Assert.True(PlayerLoop.RunUntil(() => Find("SpriteBackOK") != null || At("UITalk/UI1/Left/BtnClose") != null, 10));
         return At("UITalk/UI1/PanelShow/Item").GetComponentsInChildren<SelfTalk>().Select(t => t.LabelContent.text).ToArray();
     }
 
@@ -119,6 +119,10 @@ public class ChapterTests : PlayTest
         Click("SpriteBackOK");
         Assert.Equal(new[] { 910012 }, Tasks());
         Assert.Equal(gold + 10, ServerManage.play.gold);
+        // With no task left the elder says his own line.
+        TaskUtil.GetInstance().FinishTask(910012);
+        Assert.True(PlayerLoop.RunUntil(() => At("UITalk/UI1") == null, 5));
+        Assert.Equal(new[] { "今天天气不错。" }, TalkTo(2001001));
         Assert.Empty(PlayerLoop.Exceptions);
     }
 
@@ -133,6 +137,24 @@ public class ChapterTests : PlayTest
         Assert.Equal(new[] { 910012 }, Tasks());
         Assert.Equal(gold + 10, SetupUtil.GetInstance().getSetUpInfo().gold);
         Assert.Equal("910012", XDocument.Load(Application.persistentDataPath + "/task0.xml").Root.Element("Taskschedule").Attribute("id").Value);
+    }
+
+    [Fact]
+    public void PaidReviveTakes500GoldAndTheNextHitHurtsAgain()
+    {
+        Begin();
+        Play();
+        StepOn(600, 0, 20010);
+        for (int i = 0; i < 3; i++) ServerManage.Attack2(1, -1, false);
+        Assert.True(PlayerLoop.RunUntil(() => Find("btn3") != null, 10));
+        Click("btn3");
+        Assert.DoesNotContain(HRLanguageManager.GetTextByKey("TEXT45"), Object.FindObjectsOfType<UILabel>().Select(l => l.text));
+        PropUtil.GetInstance().changeGold(500);
+        Click("btn3");
+        int splashes = Scene.listDestory.Count;
+        ServerManage.Attack2(1, -1, false);
+        Assert.Equal((2, splashes + 1), (ServerManage.play.role.NowBlood, Scene.listDestory.Count));
+        Assert.Empty(PlayerLoop.Exceptions);
     }
 
     [Fact]

@@ -142,6 +142,20 @@ public class CombatTests : MainSceneTest
     }
 
     [Fact]
+    public void AimLineStopsAtTheNearestWallWhateverTheRayMeetsFirst()
+    {
+        Enter();
+        Game.GetWeapon();
+        NGUITools.SetActive(Game.m_UIPanelCombat.Control1, true);
+        // A ray meets boxes oldest first: with the right wall built again, the exit before it is the first hit.
+        UnityEngine.Object.DestroyImmediate(Find("mWall_3"));
+        Game.m_MapManage.MapClone(new Wall { picture = "W_stone_1", position_X = 725, position_Y = 0, lenth = 50, weight = 1000 }, 3);
+        Role.localPosition = new Vector3(100, 0, -150);
+        Hold(AttackStick(Vector2.right), For(0.1f));
+        Assert.InRange(Game.m_UIRole.Find.width, 580, 600);
+    }
+
+    [Fact]
     public void DoorTurnedAQuarterSwingsOpenForThePlayer()
     {
         Enter();
@@ -163,12 +177,14 @@ public class CombatTests : MainSceneTest
         combat.ThrowAndPick();
         NGUITools.SetActive(combat.Control1, true);
         UIBOSS boss = Boss(1113002);
+        int gold = ServerManage.play.gold;
         Hold(Stick(new Vector2(0, -1)), () => Role.localPosition.y <= -120);
         Hold(Stick(Vector2.right), () => Role.localPosition.x >= -1100);
         // Thrown 320 (its reach) toward a point 180 below the monster, out of the monster's sight.
         Hold(AttackStick(new Vector3(-850, 80, 0) - Role.localPosition), For(0.1f));
         Assert.True(PlayerLoop.RunUntil(() => !boss.live, 5));
-        Assert.Equal(3, Blood.NowBlood);
+        PlayerLoop.Run(10);
+        Assert.Equal((3, gold + 1), (Blood.NowBlood, ServerManage.play.gold));
         Assert.Empty(PlayerLoop.Exceptions);
     }
 
@@ -218,11 +234,11 @@ public class CombatTests : MainSceneTest
     }
 
     [Theory]
-    [InlineData("frozen", 0)]
-    [InlineData("web", 0)]
-    [InlineData("game over", 0)]
-    [InlineData("slime", 60)]
-    public void FrozenInAWebOrAtGameOverThePlayerStandsAndInSlimeWalksAFifth(string state, float distance)
+    [InlineData("frozen", 0, null)]
+    [InlineData("web", 0, null)]
+    [InlineData("game over", 0, null)]
+    [InlineData("slime", 60, "Walk2")]
+    public void FrozenInAWebOrAtGameOverThePlayerStandsAndInSlimeWalksAFifth(string state, float distance, string steps)
     {
         Enter();
         UIRole role = Game.m_UIRole;
@@ -231,25 +247,37 @@ public class CombatTests : MainSceneTest
         if (state == "game over") Game.GameOver = true;
         if (state == "slime") role.StartVelocityCorrection(Game.gameObject, -0.8f);
         float x = Role.localPosition.x;
-        Hold(Stick(Vector2.right), For(1));
+        // The footsteps heard while the stick is held, silent once the player stands.
+        AudioSource[] walk = GameObject.Find("UI Root/Audio").GetComponentsInChildren<AudioSource>().Where(a => a.name.StartsWith("Walk")).ToArray();
+        string heard = null;
+        Func<bool> second = For(1);
+        Hold(Stick(Vector2.right), () => { heard ??= walk.FirstOrDefault(a => a.isPlaying)?.name; return second(); });
         Assert.InRange(Role.localPosition.x - x, distance * 0.9f, distance + 0.01f);
+        Assert.Equal(steps, heard);
+        PlayerLoop.Run(2);
+        Assert.DoesNotContain(walk, a => a.isPlaying);
     }
 
     [Theory]
-    [InlineData(1001, 2.5f, 1)]
-    [InlineData(1002, 2f, 3)]
-    [InlineData(1003, 3f, 3)]
-    [InlineData(1005, 2f, 3)]
-    public void TrapAtThePlayersFeetHoldsItsBuffUntilItsTimeRunsOut(int effect, float keepTime, int blood)
+    [InlineData(1001, 2.5f, 1, 1)]
+    [InlineData(1002, 2f, 3, 1)]
+    [InlineData(1003, 3f, 3, 1)]
+    [InlineData(1005, 2f, 3, 2)]
+    public void TrapAtThePlayersFeetHoldsItsBuffUntilItsTimeRunsOut(int effect, float keepTime, int blood, int opened)
     {
         Enter();
         BUFF buff = Game.m_UIRole.m_BUFF;
         Func<bool> on = () => effect == 1001 ? buff.dicpoisoning.Count > 0 : effect == 1002 ? buff.Imprisonment == 1 : effect == 1003 ? buff.frozen == 1 : buff.VelocityCorrection < 0;
-        Game.m_MonsterManage.EffectorControlClone(new EControl { ControlId = 9, EffectId = effect, EPos = Role.localPosition, openType = 1, keepTime = keepTime, durable = 1, imgname = "trap" });
-        Assert.True(PlayerLoop.RunUntil(on, 5));
-        float start = Time.time;
-        Assert.True(PlayerLoop.RunUntil(() => !on(), 5));
-        Assert.Equal(keepTime, Time.time - start, 0.1f);
+        // Opened again, the emitter shows the effect it made before, which runs out as the first did.
+        for (int i = 0; i < opened; i++)
+        {
+            PlayerLoop.Run(1);
+            Game.m_MonsterManage.EffectorControlClone(new EControl { ControlId = 9, EffectId = effect, EPos = Role.localPosition, openType = 1, keepTime = keepTime, durable = 1, imgname = "trap" });
+            Assert.True(PlayerLoop.RunUntil(on, 5));
+            float start = Time.time;
+            Assert.True(PlayerLoop.RunUntil(() => !on(), 5));
+            Assert.Equal(keepTime, Time.time - start, 0.1f);
+        }
         Assert.Equal(blood, Blood.NowBlood);
         Assert.Empty(PlayerLoop.Exceptions);
     }
