@@ -552,6 +552,7 @@ public class PanelBag : MonoBehaviour {
 			// Runs after every use action, including a refused buy only when it did not return
 			// early above.
 			NotificationCenter.DefaultCenter().PostNotification(this, "UpDataWeapon", null);
+			NotificationCenter.DefaultCenter().PostNotification(this, "UpdataRole");
 			initDate();
 		}
 	}

@@ -122,11 +122,11 @@ public class SetupUtil{
 	}
 	
 	/// <summary>
-	/// Resets the settings and clears the saves for difficulties 2, 1 and 0, leaving
+	/// Resets the settings but the language and clears the saves for difficulties 2, 1 and 0, leaving
 	/// ServerManage.difficulty at 0.
 	/// </summary>
 	public void ClearAllData(){
-		setupinfo = new setup();
+		setupinfo = new setup { language = setupinfo.language };
 		AchieveCenter.GetInstance().Clear();
 		ClothUtil.GetInstance().Clear();
 		HRMusicManager.GetInstance().SetMusicVolume(true);

@@ -185,7 +185,7 @@ public class AccountTests : OnlineTest
         In("PanelSave", "btnLogout").SendMessage("OnClick");
         Assert.True(Wait(() => LoginShown()));
         Assert.Null(Find("PanelSet"));
-        Assert.Equal(string.Empty, PlayerPrefs.GetString("SaveAccount"));
+        Assert.Equal((string.Empty, 1), (PlayerPrefs.GetString("SaveAccount"), SetupUtil.GetInstance().getSetUpInfo().language));
 
         LogIn(account, "pw1");
         Assert.True(Wait(() => Shown("LoginTips1")));

@@ -8,10 +8,8 @@ public class StateTests : MainSceneTest
 {
     public StateTests() { Forget(); }
 
-    /// <summary>Leaves the language that ClearAllData resets as the next test expects it.</summary>
     public override void Dispose()
     {
-        if (SetupUtil.GetInstance().getSetUpInfo() != null) SetupUtil.GetInstance().getSetUpInfo().language = 1;
         base.Dispose();
         Forget();
     }
@@ -148,6 +146,8 @@ public class StateTests : MainSceneTest
         Press("PanelBag", "Bags/Bag0");
         Click("BtnUse");
         Assert.Equal(5001, ServerManage.play.propD.modelID);
+        UIRole role = SceneManage.GetInstance().m_UIPanelCombat.m_UIRole;
+        Assert.Equal((5001, ServerManage.play.propD.vlaue), (role.m_Armor.armorid, role.valueA));
         Assert.Empty(PropUtil.GetInstance().getProp());
         Press("PanelBag", "RoleArea/Role1");
         Click("BtnUse");
@@ -155,7 +155,7 @@ public class StateTests : MainSceneTest
         Press("PanelBag", "Bags/Bag0");
         Click("BtnUse");
         Assert.Empty(PropUtil.GetInstance().getProp());
-        Assert.Equal(10, ServerManage.play.gold);
+        Assert.Equal((10, 0), (ServerManage.play.gold, role.valueA));
         Click("BtnClose");
         Assert.Empty(PlayerLoop.Exceptions);
     }
