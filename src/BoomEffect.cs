@@ -67,8 +67,9 @@ public class BoomEffect : MonoBehaviour
         col.enabled = true;
         col.isTrigger = true;
         col.size = new Vector3(lenth * 2, lenth * 2, 1);
-        // Waits one frame so OnTriggerStay can fill BoomDic before it is read.
-        yield return 1;
+        // Waits two physics steps so OnTriggerStay can fill BoomDic before it is read.
+        yield return new WaitForFixedUpdate();
+        yield return new WaitForFixedUpdate();
         List<GameObject> list = new List<GameObject>();
         foreach (GameObject obj in BoomDic.Values)
         {
