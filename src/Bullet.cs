@@ -194,7 +194,7 @@ public class Bullet : MonoBehaviour
 				}
 
 			}
-			else
+			else if (!boom0)
 			{
 				CreatBoom();
 			}
@@ -226,7 +226,7 @@ public class Bullet : MonoBehaviour
                 else
                     GameObject.Destroy(transform.parent.gameObject);
             }
-            else
+            else if (!boom0)
             {
                 CreatBoom();
             }
