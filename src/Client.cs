@@ -242,6 +242,12 @@ public class Client : MonoBehaviour
             SceneManage.GetInstance().m_Save.UpLoadProgress(up, uplist.Count);
             sendUpMsg();
         }
+        else
+        {
+            up = 0;
+            uplist.Clear();
+            NotificationCenter.DefaultCenter().PostNotification(this, "UpLoadFinshed", 1);
+        }
     }
     private void doclose(Notification ev)
     {
@@ -255,6 +261,8 @@ public class Client : MonoBehaviour
         }
         else
         {
+            up = 0;
+            uplist.Clear();
             NotificationCenter.DefaultCenter().PostNotification(this, "UpLoadFinshed", 1);
         }
 
@@ -526,15 +534,17 @@ public class Client : MonoBehaviour
             Debug.Log(upmap);
             sendMapUpMsg();
         }
-    }
-    private void mapdoclose(Notification ev)
-    {
-        ResultData temp = (ResultData)ev.data;
-        if (temp.Result == 0)
+        else
         {
             upmap = 0;
             upmaplist.Clear();
         }
+    }
+    private void mapdoclose(Notification ev)
+    {
+        // Success or failure, the upload is over and the list is freed for the next one.
+        upmap = 0;
+        upmaplist.Clear();
 
     }
 
