@@ -116,8 +116,8 @@ public class ClientHandler : MonoBehaviour
 	void Update(){
         if (bts_list.Count > 0 && Time.frameCount % 5 == 0)
         {
-            byte[] bts = new byte[1];
-            bts = bts_list.Dequeue();
+            byte[] bts;
+            lock (bts_list) { bts = bts_list.Dequeue(); }
             dispenseMessage(bts);
         }
     }
@@ -170,9 +170,19 @@ public class ClientHandler : MonoBehaviour
     private void reaSend(byte[] data1)
     {
         CloseNet();
+        headLenth = true;
+        cacheBts = new byte[0];
+        head = null;
         OpenNet();
-        _client.GetStream().Write(data1, 0, data1.Length);
-        _client.GetStream().Flush();
+        try
+        {
+            _client.GetStream().Write(data1, 0, data1.Length);
+            _client.GetStream().Flush();
+        }
+        catch (Exception e)
+        {
+            Debug.Log(e.ToString());
+        }
     }
     /// <summary>
     /// 序列化和反序列化
@@ -339,7 +349,7 @@ public class ClientHandler : MonoBehaviour
         byte[] bts4 = HeadDecode.readData(bts3, realLenth + 4);
         //去除包头
         bts4 = HeadDecode.removeHeadLenth(bts4);
-        bts_list.Enqueue(bts4);
+        lock (bts_list) { bts_list.Enqueue(bts4); }
         //获取剩下的数据
         int cout = realLenth + 4;
         int firstt = bts3.Length;
@@ -376,7 +386,7 @@ public class ClientHandler : MonoBehaviour
         byte[] bts = HeadDecode.readData(data, lenth);
         cacheBts = HeadDecode.addBytes(cacheBts, bts);
         byte[] bts2 = HeadDecode.readData(cacheBts, cacheBts.Length);
-        bts_list.Enqueue(bts2);
+        lock (bts_list) { bts_list.Enqueue(bts2); }
     }
     private void joincache(byte[] alldata, int lenth) {
         byte[] bts7 = HeadDecode.readData(alldata, lenth);
@@ -386,7 +396,7 @@ public class ClientHandler : MonoBehaviour
     private void oneStepDown(byte[] alldata, int lehth) {
         byte[] bts7 = HeadDecode.readData(alldata, lehth);
         bts7 = HeadDecode.removeHeadLenth(bts7);
-        bts_list.Enqueue(bts7);
+        lock (bts_list) { bts_list.Enqueue(bts7); }
         headLenth = true;
         cacheBts = new byte[0];
     }
