@@ -312,6 +312,18 @@ public class EnemyUICenter : MonoBehaviour
 		{
 			HRMusicManager.GetInstance().PlayVoice("Cancel");
 			canDesign = false;
+			if(mCurSetObj!=null)
+			{
+				mCurSetObj.GetComponent<EnemyClone>().canMove = false;
+				if(mCurSetObj.GetComponent<Rigidbody>()!=null)
+				{
+					Destroy(mCurSetObj.GetComponent<Rigidbody>());
+				}
+				mCurSetObj.GetComponent<BoxCollider>().isTrigger = false;
+				mCurSetObj.GetComponent<UISprite>().alpha = 1;
+				mCurSetObj = null;
+				MainUICenter.GetInstance().mRocker.mMoveObj = null;
+			}
 			ScrollBG.transform.localPosition = mInitialPos+new Vector3(0,-1000,0);
 			DesignBG.transform.localPosition = mInitialPos+new Vector3(0,-1000,0);
 			MainUICenter.GetInstance().mLeftDown.SetActive(true);
@@ -349,7 +361,7 @@ public class EnemyUICenter : MonoBehaviour
 			// ID before the thumbnail's ID is changed, so this order must stay.
 			for(int i=0;i<EnemyList.Count;i++)
 			{
-				EnemyList[i].transform.parent.localPosition = new Vector3(-100,0,0)+new Vector3(100,0,0)*i;
+				EnemyList[i].transform.parent.localPosition = new Vector3(-150,0,0)+new Vector3(100,0,0)*i;
 				GameObject go1 = DesignAreaCenter.GetInstance().getMonsterById(EnemyList[i].ID);
 				go1.GetComponent<EnemyClone>().ID = i+1;
 				go1.GetComponent<EnemyClone>().initUI();
@@ -357,7 +369,7 @@ public class EnemyUICenter : MonoBehaviour
 				EnemyList[i].initUI();
 				EnemyList[i].transform.localScale = Vector3.one*0.8f;
 			}
-			BtnAdd.transform.parent.localPosition = new Vector3(-100,0,0)+new Vector3(100,0,0)*EnemyList.Count;
+			BtnAdd.transform.parent.localPosition = new Vector3(-150,0,0)+new Vector3(100,0,0)*EnemyList.Count;
 			ShowSV.GetComponent<UIScrollView>().ResetPosition();
 			ScrollBG.transform.localPosition = mInitialPos;
 			DesignBG.transform.localPosition = mInitialPos+new Vector3(0,-1000,0);
@@ -377,7 +389,7 @@ public class EnemyUICenter : MonoBehaviour
 				UISprite mySprite = mCurSetObj.GetComponent<UISprite>();
 				// Any tint other than plain white marks the spot as blocked; the enemy stays
 				// selected and OK does nothing else.
-				if(mySprite.color != new Color(1,1,1))
+				if(new Color(mySprite.color.r,mySprite.color.g,mySprite.color.b) != new Color(1,1,1))
 				{
 					HRMusicManager.GetInstance().PlayVoice("loser");
 					Debug.Log("不可摆放");
