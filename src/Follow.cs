@@ -54,8 +54,12 @@ public class Follow : MonoBehaviour
 		Vector3 v32 = CountVector3FromObj1ToObj2(obj1, obj2);
 		Vector3 v33 = v31 - v32;
 		float len = Mathf.Sqrt(v33.x * v33.x + v33.y * v33.y);
-		// Scales the planar offset to length v. When both objects coincide len is 0, and the
-		// division yields NaN components.
+		// Scales the planar offset to length v. When both objects coincide len is 0, there is
+		// no direction, and the offset is returned unscaled.
+		if (len == 0f)
+		{
+			return v33;
+		}
 		Vector3 v34 = new Vector3(v * v33.x / len, v * v33.y / len, v33.z);
 		return v34;
 	}
