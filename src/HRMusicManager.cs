@@ -271,8 +271,8 @@ public class HRMusicManager : MonoBehaviour
         ado.loop = true;
         ado.gameObject.name = name;
         ado.Play();
-        // Rain starts at half volume only if the music setting is below 1.
-        if(name.Equals("Rain") && SetupUtil.GetInstance().getSetUpInfo().music < 1)
+        // Rain starts at half volume only if the music is not muted.
+        if(name.Equals("Rain") && ado.volume > 0)
         { ado.volume = 0.5f; }
         MusicListA.Add(ado);
     }
