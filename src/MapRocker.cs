@@ -39,9 +39,9 @@ public class MapRocker : MonoBehaviour {
             float mAngle = mMoveObj.transform.localEulerAngles.z;
             float mSize = 0;
             float mSize2 = 0;
-            // Past 45 degrees within each half-turn, width and height swap roles so the clamp
+            // Between 45 and 135 degrees within each half-turn, width and height swap roles so the clamp
             // follows the rotated footprint. Example: at 90 degrees the height limits x.
-            if (mAngle % 180.0f > 45.0f) {
+            if (mAngle % 180.0f > 45.0f && mAngle % 180.0f < 135.0f) {
                 mSize = mMoveObj.GetComponent<UISprite>().height / 2.0f;
                 mSize2 = mMoveObj.GetComponent<UISprite>().width / 2.0f;
             } else {
