@@ -393,6 +393,17 @@ public class MapUICenter : MonoBehaviour {
         {
             HRMusicManager.GetInstance().PlayVoice("Cancel");
             canDesign = false;
+            if (mCurSetObj != null) {
+                mCurSetObj.GetComponent<MapClone>().canMove = false;
+                if (mCurSetObj.GetComponent<Rigidbody>() != null) {
+                    GameObject.Destroy(mCurSetObj.GetComponent<Rigidbody>());
+                }
+                mCurSetObj.GetComponent<BoxCollider>().isTrigger = false;
+                mCurSetObj.GetComponent<UISprite>().alpha = 1.0f;
+                mCurSetObj = null;
+                mCurObjSize = new Vector2(0, 0);
+                MainUICenter.GetInstance().mRocker.mMoveObj = null;
+            }
 			ScrollBG.transform.localPosition = mInitialPos+new Vector3(0, -1000, 0);
             DesignBG.transform.localPosition = mInitialPos + new Vector3(0, -1000, 0);
             MainUICenter.GetInstance().mLeftDown.SetActive(true);
