@@ -57,7 +57,7 @@ public class MonsterManage : MonoBehaviour
         }
         MapClear();
         ChapterID0 = ChapterID;
-        ChapterManage.Chapter Chapter0 = new ChapterManage.Chapter();
+        Chapter0 = new ChapterManage.Chapter();
         // Endless chapter 11110 loads chapter data only when no run is active (round 0). A
         // continued run keeps the generated waves.
         if ((ChapterID != 11110 && Chapter0.DicMonster.Count == 0) || (ChapterID == 11110 && MonsterCenter.GetInstance().GetRound() == 0))
