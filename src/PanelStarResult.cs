@@ -172,9 +172,9 @@ public class PanelStarResult : MonoBehaviour
         if (go.name.Contains("Start"))
         {
             PanelMapMenu.MapItem item0 = XMLUtil.GetInstance().MapItem0;
-            // Author and cooldown checks only apply to maps already in StarDic; a map absent from
-            // it can always be rated.
-            if (StarDic.ContainsKey(item0.mapId))
+            // The author check always applies; the cooldown check only applies to maps already in
+            // StarDic.
+            if (StarDic.ContainsKey(item0.mapId) || item0.author == PlayerPrefs.GetString("SaveAccount"))
             {
                 if (item0.author == PlayerPrefs.GetString("SaveAccount"))
                 {
