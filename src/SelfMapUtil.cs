@@ -84,9 +84,9 @@ public class SelfMapUtil  {
 	public void addNewMap(int id){
 		exitFolder();
 		
-		// Written at the persistentDataPath root, not inside the xml folder.
-		string path  =  getMapid(id) + ".xml" ;
-		string path2 =  getMapid(id) + "0.xml" ;
+		// Written inside the xml folder, under the names that loading and deleting use.
+		string path  =  differentPath(id) ;
+		string path2 =  differentPath(id + "0.xml") ;
 		
 		string info = LoadMap("0.xml");
 		string info2 = LoadMap("00.xml");
@@ -109,6 +109,7 @@ public class SelfMapUtil  {
 	/// stored maps, the oldest one is dropped.
 	/// </summary>
 	public void addHistoryMapInfo(UserGameMapInfo  info){
+		init2();
 		Dictionary<int,UserGameMapInfo> temp = new Dictionary<int, UserGameMapInfo>();
 		int id =1;
 		info.id =id;
@@ -136,6 +137,7 @@ public class SelfMapUtil  {
 	/// duplicating it.
 	/// </summary>
 	public void addCollectionMapInfo(UserGameMapInfo  info){
+		init3();
 		if(UserGameMapInfo_collection.ContainsKey(info.mapId)){
 			UserGameMapInfo_collection.Remove(info.mapId);
 		}
@@ -144,6 +146,7 @@ public class SelfMapUtil  {
 	}
 	
 	public void delCollectionMapInfo(int id){
+		init3();
 		if(UserGameMapInfo_collection.ContainsKey(id)){
 			UserGameMapInfo_collection.Remove(id);
 		}

@@ -82,6 +82,8 @@ public class MapShareTests : OnlineTest
     public void EnteredMapIsKeptInHistoryAndTheHeartTogglesItsFavourite()
     {
         int mapId = ShareOne("Hill");
+        // A map entered in an earlier session, not yet read in this one.
+        File.WriteAllText(Application.persistentDataPath + "/historyMapInfo.xml", "<Root><UserGameMapInfo id=\"1\" mapName=\"Old\" mapId=\"100001\" author=\"x\" lastTime=\"\" /></Root>");
         In("PanelMapMenu", "btnBack").SendMessage("OnClick");
         NetworkList().First(r => Text(r, "MapName") == "Hill@" + account).Find("BtnEnter").SendMessage("OnClick");
         // Back at once, before the download ends and the map opens.
@@ -89,6 +91,7 @@ public class MapShareTests : OnlineTest
         In("PanelMapMenu", "Btn3").SendMessage("OnClick");
         Transform row = Rows().First(r => r.name == mapId.ToString());
         Assert.Equal("Hill@" + account, Text(row, "MapName"));
+        Assert.Contains(Rows(), r => r.name == "100001");
         row.Find("BtnCollect").SendMessage("OnClick");
 
         In("PanelMapMenu", "btnBack").SendMessage("OnClick");
