@@ -431,6 +431,11 @@ public static class ServerManage
             int Defspr = ChapterManage.GetInstance().chapter.DicMonster[bid].NowDefence;
             int Hp = ChapterManage.GetInstance().chapter.DicMonster[bid].role.NowBlood;
 
+            if (Hp <= 0)
+            {
+                return;
+            }
+
 	        if (Defspr == 0||Sum==1)
 	        {
 

@@ -324,6 +324,11 @@ public class CombatTests : MainSceneTest
         // The gunner's attack 1 and the gun's power 2 take all three of the player's blood.
         ServerManage.Attack(gunner.ID, 3004, -1);
         Assert.Equal(0, Blood.NowBlood);
+        // A shot at the dead gunner pays no second kill.
+        int gold = ServerManage.play.gold;
+        ServerManage.Attack(-1, 3004, gunner.ID);
+        ServerManage.Attack(-1, 3004, gunner.ID);
+        Assert.Equal((0, gold + 1), (gunner.role.NowBlood, ServerManage.play.gold));
     }
 
     [Fact]
