@@ -526,9 +526,10 @@ public class UIBOSS:PublicPerson
                 {
                     // While stunned, the search coroutines are stopped and findback is set to 1,
                     // so the guard does the turn-around sweep once the stun wears off.
-                    StopCoroutine(this.BossFindBack());
-                    StopCoroutine(this.BossFindOfen());
-                    StopCoroutine(this.BossFindAgain());
+                    StopCoroutine("BossFindBack");
+                    StopCoroutine("BossFindOfen");
+                    StopCoroutine("BossFindAgain");
+                    findAgain=false;
                     BossFindKey=false;
                     findback=1;
                 }
@@ -546,7 +547,7 @@ public class UIBOSS:PublicPerson
                 {
                     findback=2;
                     direction.transform.localEulerAngles = new Vector3(0, 0, direction.transform.localEulerAngles.z-180);
-                    StartCoroutine(BossFindBack());
+                    StartCoroutine("BossFindBack");
                 }
                 else if(findback==0||Action!=0)
                 {
@@ -796,7 +797,7 @@ public class UIBOSS:PublicPerson
                     {
                         point = new Vector3 (0, 0, 0);
                         direction.transform.localEulerAngles = new Vector3 (0, 0, Monster.rotation);
-                        StartCoroutine(BossFindOfen());
+                        StartCoroutine("BossFindOfen");
                     }
 
             }
@@ -810,8 +811,11 @@ public class UIBOSS:PublicPerson
 			if (Target0 == null) {
 				return;
 			}
-            string s = XMLUtil.GetInstance().Role_Voice_XML[Monster.role.ID].find;
-            HRMusicManager.GetInstance().PlayMostFind(Monster.ID, s);
+            if (XMLUtil.GetInstance().Role_Voice_XML.ContainsKey(Monster.role.ID))
+            {
+                string s = XMLUtil.GetInstance().Role_Voice_XML[Monster.role.ID].find;
+                HRMusicManager.GetInstance().PlayMostFind(Monster.ID, s);
+            }
 			Vector3 TagerVector3 = Target0.transform.localPosition - this.transform.localPosition;
 			TagerVector3= new Vector3(TagerVector3.x,TagerVector3.y,0);
 			// Weapons other than type 1 must close to 75% of Attackdistance before attacking. For
@@ -911,7 +915,7 @@ public class UIBOSS:PublicPerson
 				Warning0 = 0;
 			}
             point = new Vector3(0, 0, 0);
-		    StartCoroutine (BossFindAgain());
+		    StartCoroutine ("BossFindAgain");
 		} else if (Action == 4) {
 			if (Target0 == null) {
 				return;
