@@ -441,6 +441,19 @@ public class TrapUICenter : MonoBehaviour
             // Leaving design mode hides both panels, restores the main UI corners and closes the
             // trap scene.
             canDesign = false;
+            if (mCurSetObj != null)
+            {
+                if (mCurSetObj.GetComponent<TrapEClone>() != null)
+                    mCurSetObj.GetComponent<TrapEClone>().canMove = false;
+                else
+                    mCurSetObj.GetComponent<TrapTClone>().canMove = false;
+                if (mCurSetObj.GetComponent<Rigidbody>() != null)
+                    Destroy(mCurSetObj.GetComponent<Rigidbody>());
+                mCurSetObj.GetComponent<BoxCollider>().isTrigger = false;
+                mCurSetObj.GetComponent<UISprite>().alpha = 1;
+                mCurSetObj = null;
+                MainUICenter.GetInstance().mRocker.mMoveObj = null;
+            }
             ScrollBG.transform.localPosition = mInitialPos + new Vector3(0, -1000, 0);
             DesignBG.transform.localPosition = mInitialPos + new Vector3(0, -1000, 0);
 
