@@ -204,9 +204,9 @@ public class MapUICenter : MonoBehaviour {
         //高度方向上可以改变的大小
         mTimesH = (DesignAreaCenter.GetInstance().mSize.y - mCurObjSize.y) / mCurObjSize.y;
         float a = mCurSetObj.transform.localEulerAngles.z;
-        // localEulerAngles.z is 0..360, so % 180 above 45 catches both 90 and 270; then the
-        // piece's length runs along the area's y axis and the two limits swap.
-        if (a % 180 > 45 || a % 180 < -45)
+        // localEulerAngles.z is 0..360, so % 180 between 45 and 135 catches both 90 and 270;
+        // then the piece's length runs along the area's y axis and the two limits swap.
+        if (a % 180 > 45 && a % 180 < 135 || a % 180 < -45 && a % 180 > -135)
         {
             mTimesW = (DesignAreaCenter.GetInstance().mSize.y - mCurObjSize.x) / mCurObjSize.x;
             mTimesH = (DesignAreaCenter.GetInstance().mSize.x - mCurObjSize.y) / mCurObjSize.y;
@@ -441,7 +441,7 @@ public class MapUICenter : MonoBehaviour {
                 // Rotating swaps which area axis the length and width run along, so the stretch
                 // limits are recomputed from the new angle.
                 float a = mCurSetObj.transform.localEulerAngles.z;
-				if (a % 180 > 45 || a % 180 < -45) {
+				if (a % 180 > 45 && a % 180 < 135 || a % 180 < -45 && a % 180 > -135) {
 					mTimesW = (DesignAreaCenter.GetInstance().mSize.y - mCurObjSize.x) / mCurObjSize.x;
 					mTimesH = (DesignAreaCenter.GetInstance().mSize.x - mCurObjSize.y) / mCurObjSize.y;
 				}
