@@ -1,4 +1,4 @@
-// The prefabs of the fight (issue 5): the game-over screen with its three revive buttons.
+// The prefabs of the fight: the game-over screen with its three revive buttons.
 using UnityEngine;
 
 public static partial class MainScene

@@ -1,5 +1,5 @@
-// The prefabs of the main menu's and the game's own screens (issue 8): the world map, the task
-// list, the three talk screens and the endless mode's results.
+// The prefabs of the main menu's and the game's own screens: the world map, the task list,
+// the three talk screens and the endless mode's results.
 using UnityEngine;
 
 public static partial class MainScene

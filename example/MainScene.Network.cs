@@ -1,4 +1,4 @@
-// The prefabs of the account and online screens (issue 3): the cloud saves, the rank list and the
+// The prefabs of the account and online screens: the cloud saves, the rank list and the
 // map menu (own map slots, the shared maps' pages, history and favourites).
 using UnityEngine;
 
