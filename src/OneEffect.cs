@@ -25,7 +25,8 @@ public class OneEffect : MonoBehaviour {
 	}
 
     private void Click(GameObject go) {
-        // A click on a placed copy is ignored. Only the template under EffectObj is handled here.
+        // A click on a placed copy, which sits under EffectObj, is ignored. Only the palette
+        // template is cloned here.
         if(this.gameObject.transform.parent.name == "EffectObj") {
             return;
         }

@@ -23,7 +23,8 @@ public class OneTrigger : MonoBehaviour {
 	}
 
     private void Click(GameObject go) {
-        // A click on a placed copy is ignored. Only the template under TriggerObj is handled here.
+        // A click on a placed copy, which sits under TriggerObj, is ignored. Only the palette
+        // template is cloned here.
         if (this.gameObject.transform.parent.name == "TriggerObj") {
             return;
         }
