@@ -305,6 +305,22 @@ public class EnemyUICenter : MonoBehaviour
 		ShowSV.GetComponent<UIScrollView>().ResetPosition();
 	}
 
+	/// <summary>
+	/// Confirming drops the rigidbody and makes the collider solid again so later enemies collide
+	/// with it; OK and Back both let go of the enemy this way.
+	/// </summary>
+	private void PlaceCurObj()
+	{
+		mCurSetObj.GetComponent<EnemyClone>().canMove = false;
+		if(mCurSetObj.GetComponent<Rigidbody>()!=null)
+		{
+			Destroy(mCurSetObj.GetComponent<Rigidbody>());
+		}
+		mCurSetObj.GetComponent<BoxCollider>().isTrigger = false;
+		mCurSetObj.GetComponent<UISprite>().alpha = 1;
+		mCurSetObj = null;
+	}
+
 	//监听器
 	private void onClick(GameObject go)
 	{
@@ -314,14 +330,7 @@ public class EnemyUICenter : MonoBehaviour
 			canDesign = false;
 			if(mCurSetObj!=null)
 			{
-				mCurSetObj.GetComponent<EnemyClone>().canMove = false;
-				if(mCurSetObj.GetComponent<Rigidbody>()!=null)
-				{
-					Destroy(mCurSetObj.GetComponent<Rigidbody>());
-				}
-				mCurSetObj.GetComponent<BoxCollider>().isTrigger = false;
-				mCurSetObj.GetComponent<UISprite>().alpha = 1;
-				mCurSetObj = null;
+				PlaceCurObj();
 				MainUICenter.GetInstance().mRocker.mMoveObj = null;
 			}
 			ScrollBG.transform.localPosition = mInitialPos+new Vector3(0,-1000,0);
@@ -397,16 +406,7 @@ public class EnemyUICenter : MonoBehaviour
 				}
 
 				HRMusicManager.GetInstance().PlayVoice("Click");
-				// Confirming drops the rigidbody and makes the collider solid again so later
-				// enemies collide with it.
-				mCurSetObj.GetComponent<EnemyClone>().canMove = false;
-				if(mCurSetObj.GetComponent<Rigidbody>()!=null)
-				{
-					Destroy(mCurSetObj.GetComponent<Rigidbody>());
-				}
-				mCurSetObj.GetComponent<BoxCollider>().isTrigger = false;
-				mCurSetObj.GetComponent<UISprite>().alpha = 1;
-				mCurSetObj = null;
+				PlaceCurObj();
 			}
 			ScrollBG.transform.localPosition = mInitialPos;
 			DesignBG.transform.localPosition = mInitialPos+new Vector3(0,-1000,0);

@@ -394,15 +394,7 @@ public class MapUICenter : MonoBehaviour {
             HRMusicManager.GetInstance().PlayVoice("Cancel");
             canDesign = false;
             if (mCurSetObj != null) {
-                mCurSetObj.GetComponent<MapClone>().canMove = false;
-                if (mCurSetObj.GetComponent<Rigidbody>() != null) {
-                    GameObject.Destroy(mCurSetObj.GetComponent<Rigidbody>());
-                }
-                mCurSetObj.GetComponent<BoxCollider>().isTrigger = false;
-                mCurSetObj.GetComponent<UISprite>().alpha = 1.0f;
-                mCurSetObj = null;
-                mCurObjSize = new Vector2(0, 0);
-                MainUICenter.GetInstance().mRocker.mMoveObj = null;
+                PlaceCurObj();
             }
 			ScrollBG.transform.localPosition = mInitialPos+new Vector3(0, -1000, 0);
             DesignBG.transform.localPosition = mInitialPos + new Vector3(0, -1000, 0);
@@ -455,22 +447,29 @@ public class MapUICenter : MonoBehaviour {
         {
             HRMusicManager.GetInstance().PlayVoice("Click");
             if (mCurSetObj != null) {
-                // Confirming locks the piece in place and restores full alpha, ending the pulse.
-                mCurSetObj.GetComponent<MapClone>().canMove = false;
-                if (mCurSetObj.GetComponent<Rigidbody>() != null) {
-                    GameObject.Destroy(mCurSetObj.GetComponent<Rigidbody>());
-                }
-                mCurSetObj.GetComponent<BoxCollider>().isTrigger = false;
-                mCurSetObj.GetComponent<UISprite>().alpha = 1.0f;
-                mCurSetObj = null;
-				mCurObjSize = new Vector2(0, 0);
+                PlaceCurObj();
 				LengthSB.value = 0f;
                 WidthSB.value = 0f;
-				MainUICenter.GetInstance().mRocker.mMoveObj = null;
             }
 			ScrollBG.transform.localPosition = mInitialPos;
 			DesignBG.transform.localPosition = mInitialPos + new Vector3(0, -1000, 0);
         }
+    }
+
+    /// <summary>
+    /// Confirming locks the piece in place and restores full alpha, ending the pulse; OK and Back
+    /// both let go of the piece this way.
+    /// </summary>
+    private void PlaceCurObj() {
+        mCurSetObj.GetComponent<MapClone>().canMove = false;
+        if (mCurSetObj.GetComponent<Rigidbody>() != null) {
+            GameObject.Destroy(mCurSetObj.GetComponent<Rigidbody>());
+        }
+        mCurSetObj.GetComponent<BoxCollider>().isTrigger = false;
+        mCurSetObj.GetComponent<UISprite>().alpha = 1.0f;
+        mCurSetObj = null;
+        mCurObjSize = new Vector2(0, 0);
+        MainUICenter.GetInstance().mRocker.mMoveObj = null;
     }
 
     /// <summary>

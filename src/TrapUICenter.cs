@@ -433,6 +433,29 @@ public class TrapUICenter : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// OK and Back both let go of the selected object this way.
+    /// </summary>
+    private void PlaceCurObj()
+    {
+        //确定好位置，不可移动了
+        if (mCurSetObj.GetComponent<TrapEClone>() != null)
+            mCurSetObj.GetComponent<TrapEClone>().canMove = false;
+        else
+            mCurSetObj.GetComponent<TrapTClone>().canMove = false;
+
+        //摧毁刚体
+        if (mCurSetObj.GetComponent<Rigidbody>() != null)
+            Destroy(mCurSetObj.GetComponent<Rigidbody>());
+
+        // Once confirmed, the collider is no longer a trigger and the sprite is fully
+        // opaque.
+        mCurSetObj.GetComponent<BoxCollider>().isTrigger = false;
+        mCurSetObj.GetComponent<UISprite>().alpha = 1;
+        mCurSetObj = null;
+        MainUICenter.GetInstance().mRocker.mMoveObj = null;
+    }
+
     void onClick(GameObject go)
     {
         if (go.name == "BtnBack")  //返回
@@ -442,18 +465,7 @@ public class TrapUICenter : MonoBehaviour
             // trap scene.
             canDesign = false;
             if (mCurSetObj != null)
-            {
-                if (mCurSetObj.GetComponent<TrapEClone>() != null)
-                    mCurSetObj.GetComponent<TrapEClone>().canMove = false;
-                else
-                    mCurSetObj.GetComponent<TrapTClone>().canMove = false;
-                if (mCurSetObj.GetComponent<Rigidbody>() != null)
-                    Destroy(mCurSetObj.GetComponent<Rigidbody>());
-                mCurSetObj.GetComponent<BoxCollider>().isTrigger = false;
-                mCurSetObj.GetComponent<UISprite>().alpha = 1;
-                mCurSetObj = null;
-                MainUICenter.GetInstance().mRocker.mMoveObj = null;
-            }
+                PlaceCurObj();
             ScrollBG.transform.localPosition = mInitialPos + new Vector3(0, -1000, 0);
             DesignBG.transform.localPosition = mInitialPos + new Vector3(0, -1000, 0);
 
@@ -518,24 +530,7 @@ public class TrapUICenter : MonoBehaviour
         {
             HRMusicManager.GetInstance().PlayVoice("Click");
             if (mCurSetObj != null)
-            {
-                //确定好位置，不可移动了
-                if (mCurSetObj.GetComponent<TrapEClone>() != null)
-                    mCurSetObj.GetComponent<TrapEClone>().canMove = false;
-                else
-                    mCurSetObj.GetComponent<TrapTClone>().canMove = false;
-
-                //摧毁刚体
-                if (mCurSetObj.GetComponent<Rigidbody>() != null)
-                    Destroy(mCurSetObj.GetComponent<Rigidbody>());
-
-                // Once confirmed, the collider is no longer a trigger and the sprite is fully
-                // opaque.
-                mCurSetObj.GetComponent<BoxCollider>().isTrigger = false;
-                mCurSetObj.GetComponent<UISprite>().alpha = 1;
-                mCurSetObj = null;
-                MainUICenter.GetInstance().mRocker.mMoveObj = null;
-            }
+                PlaceCurObj();
             ScrollBG.transform.localPosition = mInitialPos;
             DesignBG.transform.localPosition = mInitialPos + new Vector3(0, -1000, 0);
         }
