@@ -272,13 +272,16 @@ UI Root: UIRoot
     public static bool Play(string account, string password, double timeoutSeconds = 30)
     {
         if (!PlayerLoop.RunUntil(() => GameObject.Find("PanelLogin") != null, timeoutSeconds)) return false;
+        // A saved account logs in by itself; if the server refuses it, the login form opens after the reply.
+        if (!PlayerLoop.RunUntil(() => GameObject.Find("Logo") != null || GameObject.Find("LoadingNext") != null, timeoutSeconds)) return false;
         if (GameObject.Find("Logo") != null)
         {
             Type("LoginAccount", account);
             Type("LoginPwd", password);
             Click("btnLogin");
             string unknown = HRLanguageManager.GetTextByKey("LoginError2"), wrong = HRLanguageManager.GetTextByKey("LoginError1");
-            if (!PlayerLoop.RunUntil(() => GameObject.Find("PanelLogin") == null || Shown(unknown) || Shown(wrong), timeoutSeconds) || Shown(wrong)) return false;
+            // The reply has come when the loading label is gone; an error shown before it may be the saved account's.
+            if (!PlayerLoop.RunUntil(() => GameObject.Find("PanelLogin") == null || GameObject.Find("LabelLoading") == null && (Shown(unknown) || Shown(wrong)), timeoutSeconds) || Shown(wrong)) return false;
             if (GameObject.Find("PanelLogin") != null)
             {
                 Click("btnToRegist");
