@@ -495,7 +495,7 @@ public class Client : MonoBehaviour
                 d.mapid = alldoc[i].mapid;
                 d.chapterid = alldoc[i].chapterid;
                 d.xmltype = alldoc[i].xmltype;
-                d.xmlname = alldoc[i].xmlname;
+                d.xmlname = Path.GetFileNameWithoutExtension(alldoc[i].path);
                 d.xml = LoadFile(alldoc[i].path);
                 upmaplist.Add(d);
             }

@@ -243,7 +243,6 @@ public class FindWayUtil
 	public List<Point> FindWay(Point pa, Point pb)
 	{
 		List<Point> listP = new List<Point>();
-		Open_List.Add(pa.x + "_" + pa.y, pa);
 
 		// A blocked target or start is moved to the nearest free cell within 5 cells. Without a
 		// free cell the result is an empty path.
@@ -263,6 +262,8 @@ public class FindWayUtil
 				return listP;
 			}
 		}
+
+		Open_List.Add(pa.x + "_" + pa.y, pa);
 
 		int count = 0;
 		int countL = 0;

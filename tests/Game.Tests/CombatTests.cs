@@ -366,7 +366,7 @@ public class CombatTests : MainSceneTest
     }
 
     [Fact]
-    public void PathGoesAroundAPillarAndNotThroughTheRoomsWall()
+    public void PathGoesAroundAPillarAndNotThroughTheRoomsWallAndAStartInsideThePillarLeavesIt()
     {
         Enter();
         FindWayUtil ways = FindWayUtil.GetInstance();
@@ -377,5 +377,8 @@ public class CombatTests : MainSceneTest
         Assert.Contains(path, p => Mathf.Abs(p.y) >= 300);
         Assert.InRange((path[path.Count - 1] - new Vector3(-500, 0, 0)).magnitude, 0, 40);
         Assert.Empty(ways.FindWays(new Vector3(-1500, 0, 0), new Vector3(1500, 0, 0)));
+        List<Vector3> fromInside = ways.FindWays(new Vector3(-1000, 0, 0), new Vector3(-500, 0, 0));
+        Assert.NotEmpty(fromInside);
+        Assert.DoesNotContain(fromInside, p => Mathf.Abs(p.x + 1000) < 50 && Mathf.Abs(p.y) < 300);
     }
 }
